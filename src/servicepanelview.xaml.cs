@@ -1,0 +1,18 @@
+using Keysight.XFramework.Presentation;
+
+namespace Xsa.Presentation.Host
+{
+    /// <summary>
+    /// Interaction logic for ServicePanelView.xaml
+    /// </summary>
+    public partial class ServicePanelView
+    {
+        /// <summary>
+        /// Constructor body is empty; the XAML part supplies the time-base DAC, service and
+        /// scrolled advanced groups.
+        /// </summary>
+        public ServicePanelView()
+        {
+        }
+    }
+}
