@@ -12,10 +12,11 @@ namespace Xsa.Presentation.Host
         #region Constructor
 
         /// <summary>
-        /// Empty constructor; the alignment hint text is declared in the XAML.
+        /// Loads the XAML, which declares the alignment hint text.
         /// </summary>
         public AutoAlignPanelView()
         {
+            InitializeComponent();
         }
 
         #endregion

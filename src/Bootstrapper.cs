@@ -5,7 +5,6 @@ namespace Xsa.Presentation.Host
 
 	using Keysight.XFramework.Common;
 	using Keysight.XFramework.Model.Common;
-	using Keysight.XFramework.Model.Infrastructure;
 	using Keysight.XFramework.Presentation;
 	using Keysight.XFramework.Presentation.Hosts;
 	using Keysight.XFramework.Presentation.InterPlugin;

@@ -10,10 +10,11 @@ namespace Xsa.Presentation.Host
     public partial class DiagnosticBindingErrorListView : View
     {
         /// <summary>
-        /// Empty constructor; the binding error table is declared in the XAML.
+        /// Loads the XAML, which declares the binding error table.
         /// </summary>
         public DiagnosticBindingErrorListView()
         {
+            InitializeComponent();
         }
     }
 }

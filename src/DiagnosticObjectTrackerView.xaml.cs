@@ -10,10 +10,11 @@ namespace Xsa.Presentation.Host
     public partial class DiagnosticObjectTrackerView : View
     {
         /// <summary>
-        /// Empty constructor; the tracked object table is declared in the XAML.
+        /// Loads the XAML, which declares the tracked object table.
         /// </summary>
         public DiagnosticObjectTrackerView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -15,11 +15,12 @@ namespace Xsa.Presentation.Host
     {
         #region Constructors
         /// <summary>
-        /// Empty constructor; the slider button is declared in the XAML, and the aliases pick the
+        /// Loads the XAML, which declares the slider button; the aliases pick the
         /// XFramework View and PanelBaseView.
         /// </summary>
         public MainSystemPanelView()
         {
+            InitializeComponent();
         }
         #endregion
     }

@@ -10,10 +10,11 @@ namespace Xsa.Presentation.Host
     public partial class MeasurementStateView : View
     {
         /// <summary>
-        /// Empty constructor; the result table is declared in the XAML.
+        /// Loads the XAML, which declares the result table.
         /// </summary>
         public MeasurementStateView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -2,7 +2,6 @@ using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using Keysight.XFramework.Presentation.Hosts;
 using Keysight.XFramework.Presentation.Infrastructure;
-using Xsa.Model.Infrastructure;
 
 namespace Xsa.Presentation.Host
     {

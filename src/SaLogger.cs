@@ -34,10 +34,10 @@ namespace Xsa.Presentation.Host
 
 		private string FormatMessage(string message, object[] arguments)
 		{
-			// Without arguments the text is escaped so literal braces do not make string.Format
+			// Without arguments the braces are escaped so literal braces do not make string.Format
 			// throw; with arguments, the message must be a valid format string.
 			if (arguments.Length == 0) {
-				message = message.Replace("{", "{{").Replace("}", "}}").Replace(@"\", @"\\");
+				message = message.Replace("{", "{{").Replace("}", "}}");
 			}
 			string formatted = string.Format(message, arguments);
 			return formatted;

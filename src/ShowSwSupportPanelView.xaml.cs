@@ -10,10 +10,11 @@ namespace Xsa.Presentation.Host
     public partial class ShowSwSupportPanelView : View
     {
         /// <summary>
-        /// Empty constructor; the view content is declared in its XAML.
+        /// Loads the XAML, which declares the view content.
         /// </summary>
         public ShowSwSupportPanelView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -10,11 +10,12 @@ namespace Xsa.Presentation.Host
     public partial class ModeMeasurementSelectorView
     {
         /// <summary>
-        /// Constructor body is empty; the dialog with the view, user-view, measurement and
-        /// application lists is declared in the XAML.
+        /// Loads the XAML, which declares the dialog with the view, user-view, measurement and
+        /// application lists.
         /// </summary>
         public ModeMeasurementSelectorView()
         {
+            InitializeComponent();
         }
 
     }

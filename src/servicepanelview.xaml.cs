@@ -8,11 +8,12 @@ namespace Xsa.Presentation.Host
     public partial class ServicePanelView
     {
         /// <summary>
-        /// Constructor body is empty; the XAML part supplies the time-base DAC, service and
+        /// Loads the XAML part, which supplies the time-base DAC, service and
         /// scrolled advanced groups.
         /// </summary>
         public ServicePanelView()
         {
+            InitializeComponent();
         }
     }
 }

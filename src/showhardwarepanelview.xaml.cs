@@ -6,10 +6,11 @@ namespace Xsa.Presentation.Host
     public partial class ShowHardwarePanelView
     {
         /// <summary>
-        /// Constructor body is empty; content comes from the scroll viewer named in the XAML.
+        /// Loads the XAML; content comes from the scroll viewer named in it.
         /// </summary>
         public ShowHardwarePanelView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -8,10 +8,11 @@ namespace Xsa.Presentation.Host
     public partial class ShowSystemPanelView
     {
         /// <summary>
-        /// Constructor body is empty; content comes from the scroll viewer named in the XAML.
+        /// Loads the XAML; content comes from the scroll viewer named in it.
         /// </summary>
         public ShowSystemPanelView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -6,10 +6,11 @@ namespace Xsa.Presentation.Host
     public partial class WebPasswordResetView
     {
         /// <summary>
-        /// Constructor body is empty; the password group is declared in the XAML.
+        /// Loads the XAML, which declares the password group.
         /// </summary>
         public WebPasswordResetView()
         {
+            InitializeComponent();
         }
     }
 }
