@@ -1,19 +1,10 @@
 using System;
 using System.Timers;
-using Agilent.SA.ApplicationInterfaces;
-using Agilent.SA.ApplicationInterfaces.Services;
-using Agilent.SA.ApplicationInterfaces.Services.UI.MenuSystem;
-using Agilent.SA.BaseInterfaces;
-using Agilent.SA.Data;
-using Agilent.SA.Instrument.Shared.ApplicationInterfaces.Services;
-using Agilent.SA.Instrument.Shared.Services;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InstUtilitiesInterfaces;
 using Agilent.SA.PlatformDatabase;
 using Agilent.SA.Utils;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.Platform;
 
 namespace Xsa.Presentation.Host
 {

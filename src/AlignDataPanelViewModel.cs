@@ -1,7 +1,3 @@
-using Agilent.SA.ApplicationInterfaces;
-using Agilent.SA.ApplicationInterfaces.Services;
-using Agilent.SA.ApplicationInterfaces.Services.UI.MenuSystem;
-using Agilent.SA.Instrument.Shared.ApplicationInterfaces.Services;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 

@@ -1,16 +1,13 @@
 using System;
 using System.Windows;
 using Agilent.SA.Application;
-using Agilent.SA.Device.Interfaces;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Serialize;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.Host.Common;
 using ErrorCode = Agilent.SA.Utils.ErrorCode;
-using Keysight.XFramework.Presentation.Popup;
 using Agilent.SA.Application.ResourceCatalog;
 
 

@@ -4,20 +4,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Agilent.SA.Application;
-using Agilent.SA.Device.Interfaces;
-using Agilent.SA.Device.IoI;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.IO;
 using Agilent.SA.Serialize;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.Host.Common;
 using ErrorCode = Agilent.SA.Utils.ErrorCode;
 using Agilent.SA.Application.ResourceCatalog;
-using Keysight.XFramework.Presentation.Popup;
 
 namespace Xsa.Presentation.Host
 {

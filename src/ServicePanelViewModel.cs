@@ -2,7 +2,6 @@ using Agilent.SA.Application.ResourceCatalog;
 using Agilent.SA.IACUI;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.SystemInternal;
-using Agilent.SA.SystemInternal.Display.Panels;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;

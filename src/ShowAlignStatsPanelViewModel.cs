@@ -1,9 +1,7 @@
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.PageNavigator;
 using Agilent.SA.Application.ResourceCatalog;
 using System.ComponentModel.Composition;
-using Agilent.SA.Instrument.Services;
 
 namespace Xsa.Presentation.Host
 {

@@ -1,6 +1,5 @@
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Agilent.SA.Instrument.Services;
 using Agilent.SA.Application.ResourceCatalog;
 using System.ComponentModel.Composition;
 using Agilent.SA.Instrument.Shared;

@@ -3,7 +3,6 @@ using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using Agilent.SA.Application.ResourceCatalog;
 using System.ComponentModel.Composition;
-using Agilent.SA.Instrument.Services;
 using Agilent.SA.Instrument.Shared;
 
 

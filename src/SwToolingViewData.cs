@@ -1,5 +1,4 @@
 using System;
-using Agilent.SA.ApplicationFramework;
 using Agilent.SA.Application.ResourceCatalog;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Types;

@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 
 using Agilent.SA.Application.ResourceCatalog;
-using Agilent.SA.ApplicationFramework;
-using Agilent.Sa.SystemBase;
 using Agilent.SA.Types;
 using Keysight.XFramework;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using Keysight.XFramework.Model.Common;
-using Keysight.XFramework.Presentation.EventLogic;
-using Keysight.XFramework.Presentation.Validation;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
 using Keysight.SA.InstConfInterfaces;

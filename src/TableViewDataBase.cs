@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.PageNavigator;
 using Agilent.SA.Utils;
 using System.Collections.Specialized;
 

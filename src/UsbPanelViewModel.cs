@@ -1,10 +1,5 @@
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InstInterfaces.BaseInst;
 using Agilent.SA.Application.ResourceCatalog;
-using Agilent.SA.Application.Settings;
-using Agilent.SA.Application.Utility;
-using Agilent.SA.Application.Views;
-using Agilent.SA.Framework.Presentation;
 using Agilent.SA.Types;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
