@@ -8,7 +8,6 @@ using Agilent.SA.InstInterfaces;
 using Agilent.SA.SystemInternal;
 using System.Windows.Threading;
 using Xsa.Presentation.Host.Services;
-using Xsa.Host.Services;
 using System.Diagnostics;
 
 namespace Xsa.Presentation.Host

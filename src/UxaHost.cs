@@ -2,9 +2,7 @@ using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using Keysight.XFramework.Presentation.Hosts;
 using Keysight.XFramework.Presentation.Infrastructure;
-using Xsa.InstConfiguration;
 using Xsa.Presentation.Host.Services;
-using Xsa.Host.Services;
 using Xsa.Presentation.Host.FrontPanel;
 
 

@@ -28,12 +28,8 @@ using Agilent.SA.IACUI;
 using Agilent.SA.Serialize;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Utils;
-using Xsa.Core.Host;
-using Xsa.InstConfiguration;
 using Xsa.Presentation.Converters;
 using Xsa.Presentation.Host.NoGuiVVM;
-using Xsa.Presentation.Measurements;
-using Xsa.Presentation.Palettes;
 using Agilent.SA.WindowsAPI;
 using Xsa.Presentation.Infrastructure;
 using Tracing = System.Diagnostics.Trace;
@@ -207,10 +203,9 @@ namespace Xsa.Presentation.Host
                     }
 
                     _displayEnable = _displayEnableParam.Value;
-                    // The branch sense is inverted compared with the other handlers: off the
-                    // dispatcher thread the toggle runs directly, and on it the toggle is
-                    // dispatched at Render priority.
-                    if (!Dispatcher.CheckAccess())
+                    // On the dispatcher thread the toggle runs directly; from any other thread it
+                    // is invoked on the dispatcher at Render priority.
+                    if (Dispatcher.CheckAccess())
                     {
                         OnDisplayEnableToggle();
                     }
@@ -1410,6 +1405,10 @@ namespace Xsa.Presentation.Host
             if (isDisposing)
             {
                 UnSubscribe();
+                if (LicenseUtil.IsDiskAccessAllowed)
+                {
+                    _userMenuController.Save();
+                }
                 _saveRecallService.Dispose();
                 if (_busyIndicator != null)
                 {
