@@ -92,6 +92,8 @@ namespace Agilent.SA.Application.ResourceCatalog
 
         public static string InvalidPasscodeMessage { get { return "InvalidPasscodeMessage"; } }
 
+        public static string Licensing { get { return "Licensing"; } }
+
         public static string LxiLanMessage { get { return "LxiLanMessage"; } }
 
         public static string LxiLanResetWarning { get { return "LxiLanResetWarning"; } }
