@@ -1,5 +1,5 @@
 // Stand-in for the UI framework's view-model contracts (Keysight.XFramework.Presentation): IViewModel,
-// the activation info, the [View] attribute and the hierarchical navigation hook.
+// the activation info, the [View] and [Binding] attributes and the hierarchical navigation hook.
 namespace Keysight.XFramework.Presentation
 {
     using System;
@@ -42,5 +42,11 @@ namespace Keysight.XFramework.Presentation
         }
 
         public Type ViewType { get; private set; }
+    }
+
+    /// <summary>Marks a view-model method that a view element of the same name calls.</summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
+    public class BindingAttribute : Attribute
+    {
     }
 }

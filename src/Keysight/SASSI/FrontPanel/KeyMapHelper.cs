@@ -256,8 +256,8 @@ namespace Keysight.SASSI.FrontPanel
 				modifiers = (byte)ModifierKey.NONE;
 				key = (byte)ModifierKey.NONE;
 				// "NONE" gives key 0 with no modifiers and counts as success.
-				if (keyValue.ToUpper() != "NONE") {
-					key = TranslateKey(keyValue);
+				if (keyAndModifiersArray[0] != "NONE") {
+					key = TranslateKey(keyAndModifiersArray[0]);
 					if (key == INVALIDKEY) {
 						key = (byte)ModifierKey.NONE;
 					}
