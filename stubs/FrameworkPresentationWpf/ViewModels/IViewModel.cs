@@ -1,5 +1,5 @@
 // Stand-in for the UI framework's view-model contracts (Keysight.XFramework.Presentation): IViewModel,
-// the activation info, the [View] and [Binding] attributes and the hierarchical navigation hook.
+// the activation info, the [View] attribute and the hierarchical navigation hook.
 namespace Keysight.XFramework.Presentation
 {
     using System;
