@@ -43,4 +43,10 @@ namespace Keysight.XFramework.Presentation
 
         public Type ViewType { get; private set; }
     }
+
+    /// <summary>Marks a view-model method that a view element of the same name calls.</summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
+    public class BindingAttribute : Attribute
+    {
+    }
 }
