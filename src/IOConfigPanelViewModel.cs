@@ -20,6 +20,7 @@ namespace Xsa.Presentation.Host
         IViewModel _webPasswordPanel;
         IViewModel _systemIdnPanel;
         IViewModel _lxiConfigPanel;
+        IViewModel _usbPanel;
         /// <summary>
         /// True only on modular instruments; views can bind to it to hide entries.
         /// </summary>
@@ -109,6 +110,16 @@ namespace Xsa.Presentation.Host
             AddValue(avGpibConfig);
             _lxiConfigPanel = new LxiConfigPanelVM(ViewData, this, ViewLocator.CreateChild("LxiConfig", 0), ServiceContext);
             AddChild(_lxiConfigPanel, true, false);
+
+            avGpibConfig = new ActionValue("Usb", null);
+            avGpibConfig.LabelFunc = () => { return SoftpanelResources.USB; };
+            avGpibConfig.Action = () =>
+            {
+                SwitchPage(_usbPanel);
+            };
+            AddValue(avGpibConfig);
+            _usbPanel = new UsbPanelViewModel(ViewData, this, ViewLocator.CreateChild("Usb", 0), ServiceContext);
+            AddChild(_usbPanel, true, false);
             
             ActionValue avRestoreIOConfigDefaults = new ActionValue("RestoreIOConfigDefaults", null);
             avRestoreIOConfigDefaults.LabelFunc = () => { return SoftpanelResources.Methods.RestoreIOConfigDefaults(); };

@@ -249,7 +249,7 @@ namespace Xsa.Presentation.Host
             ISystemDataService isd = InstrumentServiceProvider.GetService<ISystemDataService>();
 
             DisplayControlSize displayControlSize = (DisplayControlSize)isd["DisplayControlSize"].Value;
-            HostingEnviroment host = displayControlSize == DisplayControlSize.Standard ? HostingEnviroment.AppHost : HostingEnviroment.ControlHost;
+            HostingEnviroment host = displayControlSize == Keysight.XFramework.Presentation.Hosts.DisplayControlSize.Standard ? HostingEnviroment.AppHost : HostingEnviroment.ControlHost;
 
             HostScreenMode hostScreenMode = settingsService.GetSetting("ScreenMode", HostScreenMode.Primary);
             double logicalDpi = GraphicsInfo.DeterminePhysicalDpi(hostScreenMode, host) * (host == HostingEnviroment.ControlHost ? 0.9 : 1);
