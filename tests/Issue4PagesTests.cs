@@ -109,6 +109,12 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Equal(resets + 1, LxiLanUtilities.LanConfigurationInitializeCount);
             Assert.Equal("<default-web-password>", WebSiteData.Instance.Password);
             Assert.Same(_dialog, Assert.Single(Dialogs.Shown));
+
+            // Without web site data only the LAN configuration is reset.
+            WebSiteData.Instance = null;
+            Press(lxi, "LxiLanReset");
+            Answer(DialogButtons.Yes);
+            Assert.Equal(resets + 2, LxiLanUtilities.LanConfigurationInitializeCount);
         }
 
         [Fact]
@@ -143,6 +149,13 @@ namespace Xsa.Presentation.Host.Tests
             Press(web, "SetDefault");
             Assert.True(LxiLanUtilities.VerifyPassword("<default-web-password>"));
             Assert.Same(io, _dialog.CurrentPage);
+
+            // A failed reset shows its error and stays on the page.
+            Press(io, "WebReset");
+            WebSiteData.Instance = null;
+            Press(web, "SetDefault");
+            Assert.NotNull(ErrorShown());
+            Assert.Same(web, _dialog.CurrentPage);
         }
 
         [Fact]
@@ -439,7 +452,8 @@ namespace Xsa.Presentation.Host.Tests
             _system["Backlight"].Value = BacklightState.Dim;
             Press(page, "RestoreUiDefaults");
             Answer(DialogButtons.Yes);
-            WaitFor(() => (BacklightState)_system["Backlight"].Value == BacklightState.On);
+            WaitFor(() => cultures.CurrentCulture.Name == "en-US");
+            Assert.Equal(BacklightState.On, _system["Backlight"].Value);
             Assert.Equal(PresetType.RestoreAllUIDefaultValues, Assert.Single(_states.Presets));
         }
 

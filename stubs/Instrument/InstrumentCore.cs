@@ -25,6 +25,7 @@ namespace Agilent.SA.InstInterfaces
             UserUtil.IsAdministrator = false;
             Account.IsFactory = false;
             WebSiteData.Instance = new WebSiteData();
+            FpgaUtil.FpgaUpdateLaunched = false;
 
             SystemDataService systemData = new SystemDataService();
             InstrumentServiceProvider.AddService<ISystemDataService>(systemData);
