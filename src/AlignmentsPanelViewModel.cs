@@ -15,7 +15,6 @@ using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using ActionValue = Keysight.XFramework.Presentation.ActionValue;
 using DialogService = Keysight.XFramework.Presentation.DialogService;
-using EventRegistry = Agilent.SA.Application.EventRegistry;
 
 namespace Xsa.Presentation.Host
 {
@@ -32,6 +31,7 @@ namespace Xsa.Presentation.Host
         private ShowAlignStatsPanelViewModel AlignStatsPanel;
         private TimebaseDacPanelViewModel TimebaseDacPanel;
         private AdvancedPanelViewModel AdvancedPanel;
+        private AlignDataPanelViewModel AlignDataPanel;
 
         #endregion
 
@@ -82,6 +82,9 @@ namespace Xsa.Presentation.Host
             AddChild(AdvancedPanel = new AdvancedPanelViewModel(ViewData, this,
                 ViewLocator.CreateChild("Advanced"), ServiceContext));
 
+            AddChild(AlignDataPanel = new AlignDataPanelViewModel(ViewData, this,
+                ViewLocator.CreateChild("AlignData"), ServiceContext));
+
             AddValue(new ActionValue("AutoAlignAction")
             {
                 LabelFunc = Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.AutoAlign,
@@ -122,6 +125,12 @@ namespace Xsa.Presentation.Host
             {
                 LabelFunc = Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.Advanced,
                 Action = OnAdvanced
+            });
+
+            AddValue(new ActionValue("AlignDataAction")
+            {
+                LabelFunc = () => Agilent.SA.Application.ResourceCatalog.SoftpanelResources.BackupOrRestoreAlignData,
+                Action = () => SwitchPage(AlignDataPanel)
             });
 
             _backupAction = new ActionValue("BackupRestoreAlignData")

@@ -13,6 +13,7 @@ using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using ErrorCode = Agilent.SA.Utils.ErrorCode;
 using Agilent.SA.Application.ResourceCatalog;
+using Xsa.Presentation.Host.Popup;
 
 namespace Xsa.Presentation.Host
 {

@@ -29,7 +29,9 @@ namespace Xsa.Presentation.Host
         #region Public attributes
         public ActionValue Back { get { return (ActionValue)this.Values["Back"]; } }
         public ActionValue Next { get { return (ActionValue)this.Values["Next"]; } }
-        public BitmapImage CharClockImage { get; set; }
+        // Kept in an object field, so that the class also loads where WPF's PresentationCore is absent.
+        public BitmapImage CharClockImage { get { return (BitmapImage)_charClockImage; } set { _charClockImage = value; } }
+        private object _charClockImage;
 
         public bool BackButtonVisible { get; private set; }
 

@@ -14,6 +14,7 @@ namespace Xsa.Presentation.Host
     class DiagnosticsPanelViewModel : DialogPageViewModelEx
     {
         HardwareStatsPanelViewModel HardwareStatsPanel;
+        DebugPanelViewModel DebugPanel;
 
         public DiagnosticsPanelViewModel(IViewDataEx viewData, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
             : base(viewData, parent, viewLocator, serviceContext)
@@ -27,6 +28,7 @@ namespace Xsa.Presentation.Host
             // The child is created after Initialize. The action only uses the field when invoked,
             // so it sees the assigned panel.
             AddChild(HardwareStatsPanel = new HardwareStatsPanelViewModel(ViewData, this, ViewLocator.CreateChild("HardwareStats",0), serviceContext),true,false);
+            AddChild(DebugPanel = new DebugPanelViewModel(ViewData, this, ViewLocator.CreateChild("Debug",0), serviceContext),true,false);
         }
 
         protected void Initialize()
@@ -42,6 +44,13 @@ namespace Xsa.Presentation.Host
                 };
             avHardwareStatistics.LabelFunc = () => { return SoftpanelResources.Methods.ShowHardwareStatistics(); };
             AddValue(avHardwareStatistics);
+
+            ActionValue avDebug = new ActionValue("ShowDebug", null);
+            avDebug.Action = () => {
+                    SwitchPage(DebugPanel);
+                };
+            avDebug.LabelFunc = () => { return "Debug"; };
+            AddValue(avDebug);
         }
     }
 }

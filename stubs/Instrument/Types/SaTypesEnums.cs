@@ -26,7 +26,8 @@ namespace Agilent.SA.Types
 
     public enum AlignTimebaseMode
     {
-        Calibration
+        Calibration,
+        User
     }
 
     public enum FpgaLoadingChoices
