@@ -142,8 +142,8 @@ namespace Xsa.Presentation.Host
                     var alignService = InstrumentServiceProvider.GetService<IAlignmentService>();
                     if (alignService != null)
                     {
-                        // Subscribed on every OK with no removal shown here, so repeated runs add
-                        // more handlers.
+                        // Subscribed on every OK; NoiseFloorCharacterizeCompleted removes the handler
+                        // again when the characterization completes.
                         alignService.AlignmentActivityCompleted += NoiseFloorCharacterizeCompleted;
                     }
                     _noiseFloorTicker.AutoReset = true;
