@@ -16,7 +16,6 @@ using Keysight.XFramework.Common;
 using Keysight.XFramework.Controls;
 using Keysight.XFramework.Presentation;
 using Keysight.XFramework.Presentation.Hosts;
-using Xsa.Presentation.Host.Services;
 using MessageBoxStyle = Keysight.XFramework.Presentation.MessageBoxStyle;
 
 namespace Xsa.Presentation.Host

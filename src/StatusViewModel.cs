@@ -51,6 +51,7 @@ namespace Xsa.Presentation.Host
 
             HistoryPage = AddChild<StatusHistoryPageViewModel>("History", false);
             ConditionPage = AddChild<StatusConditionsPageViewModel>("Conditions", false);
+            SettingPage = AddChild<StatusSettingsPageViewModel>("Settings", false);
 
             IDataDictionary systemDataDict = InstrumentServiceProvider.GetService<ISystemDataService>().DataDictionary;
             // The handler is attached before the initial toggle call below, so later changes to
