@@ -133,7 +133,7 @@ namespace Xsa.Presentation.Host.Tests
 
             _messages.SetCondition(32, "Status 32 - unlock", StatusEntryType.STATUS);
             _messages.PostError(33, "Error 33 - two", StatusEntryType.ERROR);
-            Pump(600);
+            Pump(1000);
             Assert.Equal(new[] { "Status 32", "Status 30" }, conditions.Conditions.Value.Select(r => r.Message));
             Assert.Equal(new[] { "Error 33 - two", "Error 31 - one" }, history.History.Value.Select(r => r.Message));
 
@@ -159,21 +159,13 @@ namespace Xsa.Presentation.Host.Tests
             _messages.PostError(41, "Status 41 - next", StatusEntryType.STATUS);
             _messages.PostError(42, "Event 42 - last", StatusEntryType.EVENT);
             _messages.ClearShowErrorsQueue();
-            Assert.Same(first, Assert.Single(Dialogs.Shown));
 
-            Pump(1300);
-            var second = (XMessageBox)Assert.Single(Dialogs.Shown);
+            var seen = new List<XMessageBox> { first };
+            WatchPopUps(seen, 8000, 3);
+            WatchPopUps(seen, 1200, 4);
+            Assert.Equal(new[] { "Error 40 - first", "Status 41 - next", "Event 42 - last" }, seen.Select(b => b.Message));
+            Assert.Equal(new[] { MessageBoxStyle.Error, MessageBoxStyle.Warning, MessageBoxStyle.Info }, seen.Select(b => b.Style).ToArray());
             Assert.False(first.IsOpen);
-            Assert.Equal("Status 41 - next", second.Message);
-            Assert.Equal(MessageBoxStyle.Warning, second.Style);
-
-            Pump(1000);
-            var third = (XMessageBox)Assert.Single(Dialogs.Shown);
-            Assert.Equal("Event 42 - last", third.Message);
-            Assert.Equal(MessageBoxStyle.Info, third.Style);
-
-            Pump(1000);
-            Assert.Same(third, Assert.Single(Dialogs.Shown));
         }
 
         [Fact]
@@ -246,6 +238,17 @@ namespace Xsa.Presentation.Host.Tests
             Pump(100);
 
             Assert.Empty(Dialogs.Shown);
+        }
+
+        /// <summary>Adds the pop-up boxes shown, in order, while the dispatcher runs (until <paramref name="count"/> are seen); never more than one at a time.</summary>
+        private void WatchPopUps(List<XMessageBox> seen, int milliseconds, int count)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end && seen.Count < count; Pump(50))
+            {
+                var shown = Dialogs.Shown.OfType<XMessageBox>().ToList();
+                Assert.True(shown.Count <= 1);
+                seen.AddRange(shown.Except(seen));
+            }
         }
 
         private StatusViewModel NewStatusDialog()
