@@ -86,7 +86,8 @@ namespace Xsa.Presentation.Host.Tests
             string[] lines = error.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(1, exitCode);
             Assert.Equal("Bootstrapper failed to load host '" + InstrumentHost.Program.HostName + "'. See inner exception.", lines[0]);
-            Assert.StartsWith("  caused by System.", lines[1]);
+            Assert.StartsWith("  caused by System.TypeLoadException", lines[1]);
+            Assert.Contains("PresentationFramework", error.ToString());
         }
 
         /// <summary>
