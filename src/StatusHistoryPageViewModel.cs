@@ -14,6 +14,7 @@ namespace Xsa.Presentation.Host
     using System;
     using System.Collections.Generic;
     using System.Windows.Threading;
+    using Xsa.Presentation.Host.Services;
 
     /// <summary>
     /// Page view model for the status history page; rebuilds the History list from the error

@@ -16,6 +16,7 @@ using Keysight.XFramework.Common;
 using Keysight.XFramework.Controls;
 using Keysight.XFramework.Presentation;
 using Keysight.XFramework.Presentation.Hosts;
+using Xsa.Presentation.Host.Services;
 using MessageBoxStyle = Keysight.XFramework.Presentation.MessageBoxStyle;
 
 namespace Xsa.Presentation.Host
