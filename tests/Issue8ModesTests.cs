@@ -257,30 +257,41 @@ namespace Xsa.Presentation.Host.Tests
             }
         }
 
-        // SaHelpManager takes its folder from Assembly.GetEntryAssembly(), which is null under `dotnet test` on Mono, so its
-        // constructor throws there. With an entry assembly (checked by hand with a local fallback) this test passes.
-        [Fact(Skip = "Assembly.GetEntryAssembly() is null under dotnet test on Mono: SaHelpManager cannot be built here")]
+        // SaHelpManager takes its folder from Assembly.GetEntryAssembly(): the test host's, since the tests run in its own
+        // domain (xunit.runner.json). The files the test writes there are removed again.
+        [Fact]
         public void Help_resolves_to_the_mode_folder_from_the_map_file_or_HtmlHelp()
         {
             Assembly entry = Assembly.GetEntryAssembly();
             Assert.NotNull(entry);
             string root = Path.Combine(Path.GetDirectoryName(new Uri(entry.CodeBase).LocalPath), "TouchUIHelp");
+            bool rootExisted = Directory.Exists(root);
             Directory.CreateDirectory(Path.Combine(root, "Locators"));
-            File.WriteAllText(Path.Combine(root, "ModeSpecificURLs.csv"), "SA,SpecAn\nBASIC,Basic\n");
-            // As UxaHostViewModel.Initialize registers it.
-            var help = (HelpManager)Activator.CreateInstance(typeof(UserMenuController).Assembly.GetType("Xsa.Presentation.Host.SaHelpManager", true), _context);
-            _context.Add(help);
-            _context.RootContext.Add<IHelpService>(help);
+            try
+            {
+                File.WriteAllText(Path.Combine(root, "ModeSpecificURLs.csv"), "SA,SpecAn\nBASIC,Basic\n");
+                // As UxaHostViewModel.Initialize registers it.
+                var help = (HelpManager)Activator.CreateInstance(typeof(UserMenuController).Assembly.GetType("Xsa.Presentation.Host.SaHelpManager", true), _context);
+                _context.Add(help);
+                _context.RootContext.Add<IHelpService>(help);
 
-            var mode = NewMode();
-            var control = new ViewModelBase(mode.ActiveMeasurement, mode.ActiveMeasurement.ViewLocator.CreateChild("Panel").CreateChild("Span"), _context);
-            File.WriteAllText(Path.Combine(root, "Locators", "SASweptSAHelpIdMap.csv"), control.ViewLocator + ",4711\n");
-            help.ShowHelp(control);
-            Assert.Equal("file:///" + Path.Combine(root, "SpecAn", "FlexUI.htm#cshid=4711"), help.ShownUrl);
+                var mode = NewMode();
+                var control = new ViewModelBase(mode.ActiveMeasurement, mode.ActiveMeasurement.ViewLocator.CreateChild("Panel").CreateChild("Span"), _context);
+                File.WriteAllText(Path.Combine(root, "Locators", "SASweptSAHelpIdMap.csv"), control.ViewLocator + ",4711\n");
+                help.ShowHelp(control);
+                Assert.Equal("file:///" + Path.Combine(root, "SpecAn", "FlexUI.htm#cshid=4711"), help.ShownUrl);
 
-            _sa.ScpiName = "OTHER";
-            help.ShowHelp(control);
-            Assert.Equal("file:///" + Path.Combine(root, "HtmlHelp", "FlexUI.htm#cshid=4711"), help.ShownUrl);
+                _sa.ScpiName = "OTHER";
+                help.ShowHelp(control);
+                Assert.Equal("file:///" + Path.Combine(root, "HtmlHelp", "FlexUI.htm#cshid=4711"), help.ShownUrl);
+            }
+            finally
+            {
+                if (!rootExisted)
+                {
+                    Directory.Delete(root, true);
+                }
+            }
         }
 
         private ModeMeasurementSelectorViewModel ShowSelector()
