@@ -173,9 +173,14 @@ namespace Xsa.Presentation.Host {
         /// Clear the trigger event popup.
         /// </summary>
         internal void ClearSourceWaitingForTrigger(object sender, EventArgs e) {
-            // Only the delayed popup is cleared here; the source-trigger message box stays open
-            // until dismissed.
+            // The delayed popup is cleared, and the source-trigger message box is closed on the UI
+            // thread, where it was opened.
             ClearWaitingForTrigger(sender, e);
+            Dispatcher.BeginInvoke(new Action(() => {
+                if (_messageBox.IsOpen) {
+                    _messageBox.Close();
+                }
+            }));
         }
 
         /// <summary>

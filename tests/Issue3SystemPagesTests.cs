@@ -51,7 +51,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void System_page_is_named_System_and_switches_to_each_page_it_creates()
         {
-            var main = AddPage("MainSystemPanelViewModel", "System");
+            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
             _dialog.Activate();
 
             Assert.Equal("System", main.Name.Value);
@@ -82,7 +82,7 @@ namespace Xsa.Presentation.Host.Tests
             AddLicense("PFR", "Precision", "x", false);
             AddLicense("B25", "Bandwidth", "2.0", true);
             AddLicense("EMC", "Emc", "x", false);
-            var main = AddPage("MainSystemPanelViewModel", "System");
+            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
             _dialog.Activate();
 
             Switch(main, "ShowSystem");
@@ -97,7 +97,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Licensing_page_rebuilds_the_licence_table_on_each_opening_with_no_blank_row_for_one_group()
         {
-            var page = AddPage("LicensingPanelViewModel", "Licensing");
+            var page = AddPage((m, p, l, c) => new LicensingPanelViewModel(m, p, l, c), "Licensing");
             AddLicense("B25", "Bandwidth", "1.0", true);
             _dialog.Activate();
 
@@ -119,7 +119,7 @@ namespace Xsa.Presentation.Host.Tests
             {
                 Column1 = "RF", Column2 = "N9040-1", Column3 = "SN1", Column4 = "A", Column5 = "B", Column6 = "C", Column7 = "42", Column8 = "m",
             });
-            var main = AddPage("MainSystemPanelViewModel", "System");
+            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
             _dialog.Activate();
 
             Switch(main, "ShowHardware");
@@ -138,7 +138,7 @@ namespace Xsa.Presentation.Host.Tests
             AddSupport("N9063", "2024-06", ShowContent.SwSupportStatusType.STATUS_OK);
             AddSupport("N9077", "2026-01", ShowContent.SwSupportStatusType.STATUS_EXPIRED);
             AddSupport("N9054", "2025-01", ShowContent.SwSupportStatusType.STATUS_OK);
-            var main = AddPage("MainSystemPanelViewModel", "System");
+            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
             var page = (ViewModelBase)main.ChildViewModels.Single(c => c.GetType().Name == "ShowSwSupportPanelViewModel");
 
             // The page's Activated (which builds the table) also focuses its WPF view, so Mono cannot run it:
@@ -156,7 +156,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             ShowContent.LxiInfo.Add(Row("IP", "10.0.0.2"));
             ShowContent.MacAddress = "00:11";
-            var main = AddPage("MainSystemPanelViewModel", "System");
+            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
             _dialog.Activate();
             Switch(main, "ShowLxi");
             var page = (ViewModelBase)_dialog.CurrentPage;
@@ -176,7 +176,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Header_polling_rebuilds_the_header_on_a_host_name_change_and_stops_when_turned_off()
         {
-            var main = AddPage("MainSystemPanelViewModel", "System");
+            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
             _dialog.Activate();
             Switch(main, "ShowSystem");
             var page = (ViewModelBase)_dialog.CurrentPage;
@@ -225,11 +225,10 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Equal("ScpiSocketPortFormat 6025", _viewData["ScpiSocket"].Label);
         }
 
-        /// <summary>A page created as UxaSystemDialogViewModel creates it (the page classes are internal).</summary>
-        private DialogPageViewModelEx AddPage(string typeName, string locatorName)
+        /// <summary>A page created as UxaSystemDialogViewModel creates it.</summary>
+        private DialogPageViewModelEx AddPage(Func<IViewDataEx, IViewModel, Locator, ServiceContext, DialogPageViewModelEx> create, string locatorName)
         {
-            Type type = typeof(SystemViewData).Assembly.GetType("Xsa.Presentation.Host." + typeName, true);
-            var page = (DialogPageViewModelEx)Activator.CreateInstance(type, _viewData, _dialog, _dialog.ViewLocator.CreateChild(locatorName), _context);
+            var page = create(_viewData, _dialog, _dialog.ViewLocator.CreateChild(locatorName), _context);
             _dialog.AddChild(page, true, false);
             return page;
         }

@@ -56,9 +56,9 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Gpib_page_edits_the_address_and_controller_and_IO_restore_resets_them_on_Yes()
         {
-            ViewModelBase io = Open("IOConfigPanelViewModel");
+            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
             Press(io, "GPIB");
-            ViewModelBase gpib = Current("IOGpibConfigPanelViewModel");
+            ViewModelBase gpib = Current<IOGpibConfigPanelViewModel>();
 
             gpib.Values["GPIB Address"].Value = 7;
             gpib.Values["GPIB Controller Enabled"].Value = true;
@@ -75,9 +75,9 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Scpi_lan_switches_and_error_verbosity_edit_their_parameters()
         {
-            ViewModelBase io = Open("IOConfigPanelViewModel");
+            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
             Press(io, "Scpi");
-            ViewModelBase scpi = Current("ScpiLanPanelViewModel");
+            ViewModelBase scpi = Current<ScpiLanPanelViewModel>();
 
             foreach (string key in new[] { "ScpiTelnet", "ScpiSocket", "SiclServer", "HiSLIPServer" })
             {
@@ -94,9 +94,9 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Lxi_lan_reset_resets_lan_and_web_password_on_Yes_only()
         {
-            ViewModelBase io = Open("IOConfigPanelViewModel");
+            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
             Press(io, "LxiConfig");
-            ViewModelBase lxi = Current("LxiConfigPanelVM");
+            ViewModelBase lxi = Current<LxiConfigPanelVM>();
             int resets = LxiLanUtilities.LanConfigurationInitializeCount;
 
             Press(lxi, "LxiLanReset");
@@ -120,10 +120,10 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Web_password_checks_old_then_equal_then_retyped_before_changing()
         {
-            ViewModelBase io = Open("IOConfigPanelViewModel");
+            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
             WebSiteData.Instance.CreatePasswordData().SetPassword("old");
             Press(io, "WebReset");
-            ViewModelBase web = Current("WebPasswordResetViewModel");
+            ViewModelBase web = Current<WebPasswordResetViewModel>();
 
             SetPasswords(web, "wrong", "new", "new");
             Assert.Equal("IncorrectOldPassword", ErrorShown());
@@ -161,9 +161,9 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void System_idn_follows_its_type_and_set_default_puts_the_factory_idn_in_the_custom_string()
         {
-            ViewModelBase io = Open("IOConfigPanelViewModel");
+            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
             Press(io, "SystemIdn");
-            ViewModelBase idn = Current("SystemIdnPanelViewModel");
+            ViewModelBase idn = Current<SystemIdnPanelViewModel>();
 
             _system["SystemIdnType"].Value = IdnResponseType.Custom;
             idn.Values["CustomIDN"].Value = "ACME,X1";
@@ -182,11 +182,11 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Io_config_page_joins_the_usb_page_as_a_child_it_switches_to()
         {
-            ViewModelBase io = Open("IOConfigPanelViewModel");
+            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
 
             Press(io, "Usb");
 
-            ViewModelBase usb = Current("UsbPanelViewModel");
+            ViewModelBase usb = Current<UsbPanelViewModel>();
             Assert.Contains(usb, io.ChildViewModels);
             Assert.Same(io, usb.Parent);
         }
@@ -196,7 +196,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             var container = (ApplicationContainer)InstrumentServiceProvider.GetService<IApplicationContainer>();
             container.Add(BuiltInApp("SA", 1));
-            ViewModelBase powerOn = Open("PowerOnPanelViewModel");
+            ViewModelBase powerOn = Open((m, p, l, c) => new PowerOnPanelViewModel(m, p, l, c), "PowerOn");
 
             powerOn.Values["PowerOn Type"].Value = PowerOnType.LastState;
             Assert.Equal(PowerOnType.LastState, _system["PowerOn Type"].Value);
@@ -236,14 +236,14 @@ namespace Xsa.Presentation.Host.Tests
         public void Fpga_page_edits_its_choices_and_shows_the_wrong_fpga_message_for_either_mismatch()
         {
             var fpga = (FpgaData)InstrumentServiceProvider.GetService<IFpgaData>();
-            ViewModelBase page = OpenFpgaPage();
+            FpgaPanelViewModel page = OpenFpgaPage();
 
             page.Values["PowerOnFpgaPreference"].Value = FpgaLoadingChoices.FastSweepFPGA;
             page.Values["FpgaLoadThisTime"].Value = FpgaLoadingChoices.TimeDomainScanFPGA;
             Assert.Equal(FpgaLoadingChoices.FastSweepFPGA, _system["PowerOnFpgaPreference"].Value);
             Assert.Equal(FpgaLoadingChoices.TimeDomainScanFPGA, _system["PonFpgaCurrentRequest"].Value);
 
-            Func<bool> showWrong = () => (bool)page.GetType().GetProperty("ShowWrongFpgaMessage").GetValue(page);
+            Func<bool> showWrong = () => page.ShowWrongFpgaMessage;
             fpga.CurrentlyLoaded = FpgaLoadingChoices.FastSweepFPGA;
             fpga.TimeDomainScanIsLicensed = true;
             Assert.True(showWrong());
@@ -336,7 +336,7 @@ namespace Xsa.Presentation.Host.Tests
             Press(menu, "ModePreset");
 
             Assert.Equal(PresetType.ModePreset, Assert.Single(_states.Presets));
-            Assert.Equal(HostType("PresetUndoRedoItem"), undo.UndoItem.GetType());
+            Assert.Equal(typeof(PresetUndoRedoItem), undo.UndoItem.GetType());
             app.SelectMeasurement(app.ApplicationInfo.MeasurementInfos[1]);
 
             undo.Undo();
@@ -350,7 +350,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Restore_defaults_asks_for_each_group_and_presets_it_on_Yes()
         {
-            ViewModelBase page = Open("RestoreDefaultsPanelViewModel");
+            ViewModelBase page = Open((m, p, l, c) => new RestoreDefaultsPanelViewModel(m, p, l, c), "RestoreDefaults");
             var cases = new[]
             {
                 Tuple.Create("InputOutput", PresetType.InputOuptut, "MsgRestoreInputOutputWarn"),
@@ -384,7 +384,7 @@ namespace Xsa.Presentation.Host.Tests
         public void Security_is_read_only_without_the_administrator_check()
         {
             _system["USB Write Protect"].Value = true;
-            ViewModelBase page = Open("SecurityPanelViewModel");
+            ViewModelBase page = Open((m, p, l, c) => new SecurityPanelViewModel(m, p, l, c), "Security");
 
             Assert.True(page.Values["UsbWrapperParam"].IsReadOnly);
             Assert.True(page.Values["RestoreSecurityDefaults"].IsReadOnly);
@@ -396,7 +396,7 @@ namespace Xsa.Presentation.Host.Tests
         public void Security_for_an_administrator_writes_usb_write_protect_and_restore_clears_it()
         {
             UserUtil.IsAdministrator = true;
-            ViewModelBase page = Open("SecurityPanelViewModel");
+            ViewModelBase page = Open((m, p, l, c) => new SecurityPanelViewModel(m, p, l, c), "Security");
             page.Activate();
             ValueBase usb = page.Values["UsbWrapperParam"];
 
@@ -412,7 +412,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void User_interface_settings_edit_their_parameters_and_annotations_reach_the_settings()
         {
-            ViewModelBase page = Open("UserInterfacePanelViewModel");
+            ViewModelBase page = Open((m, p, l, c) => new UserInterfacePanelViewModel(m, p, l, c), "UserInterface");
             var settings = _context.Get<ISystemSettingsService>();
             var changes = new Dictionary<string, object>
             {
@@ -443,7 +443,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void User_interface_locale_sets_the_culture_and_restore_asks_then_presets_ui_defaults()
         {
-            ViewModelBase page = Open("UserInterfacePanelViewModel");
+            ViewModelBase page = Open((m, p, l, c) => new UserInterfacePanelViewModel(m, p, l, c), "UserInterface");
             var cultures = _context.Get<SaCultureManager>();
 
             _system["Locale"].Value = "ja-JP";
@@ -462,7 +462,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             var host = new InstrumentHostViewModel(Locator.CreateRoot("Host"), _context);
             _dialog = new SystemDialogViewModel(_viewData, host, host.ViewLocator.CreateChild("System"), _context);
-            ViewModelBase page = Open("UserInterfacePanelViewModel");
+            ViewModelBase page = Open((m, p, l, c) => new UserInterfacePanelViewModel(m, p, l, c), "UserInterface");
 
             page.Values["TwoScreenOrientation"].Value = TwoScreenOrientation.Side;
             Assert.True(host.PreferHorizontalSplit.ViewValue.Value);
@@ -481,33 +481,26 @@ namespace Xsa.Presentation.Host.Tests
         }
 
         /// <summary>A page of the System dialog, made as UxaSystemDialogViewModel makes it, opened and selected.</summary>
-        private ViewModelBase Open(string typeName)
+        private ViewModelBase Open(Func<IViewDataEx, IViewModel, Locator, ServiceContext, ViewModelBase> create, string name)
         {
-            string name = typeName.Replace("PanelViewModel", string.Empty);
-            var page = (ViewModelBase)Activator.CreateInstance(HostType(typeName), _viewData, _dialog, _dialog.ViewLocator.CreateChild(name), _context);
+            var page = create(_viewData, _dialog, _dialog.ViewLocator.CreateChild(name), _context);
             _dialog.AddChild(page, true, false);
             _dialog.Activate();
             _dialog.SwitchPage(page);
             return page;
         }
 
-        private ViewModelBase Current(string typeName)
+        private T Current<T>() where T : ViewModelBase
         {
-            Assert.Equal(HostType(typeName), _dialog.CurrentPage.GetType());
-            return (ViewModelBase)_dialog.CurrentPage;
+            Assert.Equal(typeof(T), _dialog.CurrentPage.GetType());
+            return (T)_dialog.CurrentPage;
         }
 
-        // The project file's InternalsVisibleTo item is not emitted (GenerateAssemblyInfo is false), so internal pages are reached by reflection.
-        private static Type HostType(string name)
+        private FpgaPanelViewModel OpenFpgaPage()
         {
-            return typeof(PresetPanelViewModel).Assembly.GetType("Xsa.Presentation.Host." + name, true);
-        }
-
-        private ViewModelBase OpenFpgaPage()
-        {
-            ViewModelBase powerOn = Open("PowerOnPanelViewModel");
+            ViewModelBase powerOn = Open((m, p, l, c) => new PowerOnPanelViewModel(m, p, l, c), "PowerOn");
             Press(powerOn, "FpgaAction");
-            return Current("FpgaPanelViewModel");
+            return Current<FpgaPanelViewModel>();
         }
 
         private static void Press(ViewModelBase page, string key)

@@ -48,7 +48,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Alignments_actions_switch_to_their_pages_and_the_page_hides_on_the_modular_family()
         {
-            ViewModelBase alignments = Open("AlignmentsPanelViewModel", "Alignments");
+            ViewModelBase alignments = Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments");
             var targets = new Dictionary<string, string>
             {
                 { "AutoAlignAction", "AutoAlignPanelViewModel" }, { "AlignNowAction", "AlignNowPanelViewModel" },
@@ -62,13 +62,13 @@ namespace Xsa.Presentation.Host.Tests
             Assert.False((bool)alignments.Values["HideInModularInstrument"].Value);
 
             LicenseUtil.InstrumentProductFamily = ProductFamilyEnum.N8400;
-            Assert.True((bool)NewPage("AlignmentsPanelViewModel", "Alignments").Values["HideInModularInstrument"].Value);
+            Assert.True((bool)NewPage((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments").Values["HideInModularInstrument"].Value);
         }
 
         [Fact]
         public void Restore_align_defaults_asks_and_presets_the_alignment_settings_only_on_Yes()
         {
-            ViewModelBase alignments = Open("AlignmentsPanelViewModel", "Alignments");
+            ViewModelBase alignments = Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments");
             var states = (StateManager)InstrumentServiceProvider.GetService<IStateManager>();
             Data["Auto Align Type"].Value = AutoAlignType.Off;
 
@@ -89,7 +89,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Align_now_actions_start_their_alignments_and_close_the_popups()
         {
-            ViewModelBase alignNow = Go(Open("AlignmentsPanelViewModel", "Alignments"), "AlignNowAction");
+            ViewModelBase alignNow = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AlignNowAction");
             Data["External Mixer Ready"].Value = true;
             foreach (string action in new[] { "AlignNowAll", "AlignNowAllButRf", "AlignNowRf", "AlignNowExtMixer" })
             {
@@ -104,7 +104,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Align_now_external_mixer_follows_mixer_ready_and_hides_without_the_licence()
         {
-            var extMixer = (ActionValue)Go(Open("AlignmentsPanelViewModel", "Alignments"), "AlignNowAction").Values["AlignNowExtMixer"];
+            var extMixer = (ActionValue)Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AlignNowAction").Values["AlignNowExtMixer"];
             Assert.True(extMixer.IsReadOnly);
             Assert.False(extMixer.IsVisible);
             extMixer.Execute();
@@ -114,7 +114,7 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Empty(_align.Calls);
 
             IoUtils.ExtMixerIsLicensed = true;
-            ViewModelBase alignNow = NewPage("AlignmentsPanelViewModel", "Alignments").ChildViewModels.OfType<ViewModelBase>().Single(p => p.GetType().Name == "AlignNowPanelViewModel");
+            ViewModelBase alignNow = NewPage((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments").ChildViewModels.OfType<ViewModelBase>().Single(p => p.GetType().Name == "AlignNowPanelViewModel");
             Assert.True(alignNow.Values["AlignNowExtMixer"].IsVisible);
             Assert.True(alignNow.Values["AlignNowExtMixerMessage"].IsVisible);
         }
@@ -123,7 +123,7 @@ namespace Xsa.Presentation.Host.Tests
         public void Auto_align_lists_types_without_ext_mixer_and_warns_for_alert_modes_without_time()
         {
             _viewData.AddValue(new EnumParamValue(Data, "Auto Align Type"));
-            ViewModelBase autoAlign = Go(Open("AlignmentsPanelViewModel", "Alignments"), "AutoAlignAction");
+            ViewModelBase autoAlign = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AutoAlignAction");
 
             var types = ((IEnumerable<EnumMemberInfo>)autoAlign.Values["AutoAlignTypeList"].Value).Select(m => m.Value);
             Assert.Equal(Enum.GetValues(typeof(AutoAlignType)).Cast<object>().Where(t => !t.Equals(AutoAlignType.AligningExtMixer)), types);
@@ -144,8 +144,8 @@ namespace Xsa.Presentation.Host.Tests
             ShowContent.HardwareStats.Add(new ShowContent.RowData { Column1 = "Temperature", Column2 = "41 C" });
             ShowContent.HardwareStats.Add(new ShowContent.RowData { Column1 = "Power-on hours", Column2 = "1200" });
 
-            NewPage("DiagnosticsPanelViewModel", "Diagnostics");
-            ViewModelBase alignStats = Go(Open("AlignmentsPanelViewModel", "Alignments"), "AlignStatsAction");
+            NewPage((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics");
+            ViewModelBase alignStats = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AlignStatsAction");
             ViewModelBase hardwareStats = Go((ViewModelBase)_dialog.Pages[0], "ShowHardwareStatistics");
 
             Assert.Equal(new[] { "Last align", "10:00" }, Rows(alignStats, "AlignStatsTable", "Column1", "Column2"));
@@ -157,7 +157,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             Data["Timebase Calibrated Value"].Value = 100;
             Data["Timebase User Selected Value"].Value = 200;
-            ValueBase current = Go(Open("AlignmentsPanelViewModel", "Alignments"), "TimebaseDacAction").Values["CurrentDAC"];
+            ValueBase current = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "TimebaseDacAction").Values["CurrentDAC"];
 
             Assert.Equal(100, current.Value);
             Data["Timebase DAC"].Value = AlignTimebaseMode.User;
@@ -168,9 +168,9 @@ namespace Xsa.Presentation.Host.Tests
         public void Noise_floor_runs_only_on_OK_and_its_completion_stops_ticker_and_progress_once()
         {
             ((PlatformDatabaseData)InstrumentServiceProvider.GetService<IPlatformDatabase>()).Items["FreqMax"] = 26.5e9;
-            ViewModelBase advanced = Go(Open("AlignmentsPanelViewModel", "Alignments"), "AdvancedAction");
+            var advanced = (AdvancedPanelViewModel)Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AdvancedAction");
             var shown = new List<bool>();
-            advanced.PropertyChanged += (s, e) => shown.Add((bool)advanced.GetType().GetProperty("ShowProgressBar").GetValue(advanced));
+            advanced.PropertyChanged += (s, e) => shown.Add(advanced.ShowProgressBar);
 
             Press(advanced, "CharacterizeNoiseFloor");
             Answer(DialogButtons.Cancel, DialogButtons.OkCancel);
@@ -190,7 +190,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Characterize_preselector_runs_and_closes_the_popups()
         {
-            ViewModelBase advanced = Go(Open("AlignmentsPanelViewModel", "Alignments"), "AdvancedAction");
+            ViewModelBase advanced = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AdvancedAction");
             Press(advanced, "CharacterizePreselector");
             Assert.Empty(Dialogs.Shown);
             WaitFor(() => _align.Calls.Contains("CharacterizePreselector"));
@@ -222,19 +222,19 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Service_refuses_the_passcode_keeping_its_controls_hidden()
         {
-            ViewModelBase service = Open("ServicePanelViewModel", "Service");
+            var service = Open((m, p, l, c) => new ServicePanelViewModel(m, p, l, c), "Service");
             service.Values["Passcode"].Value = "secret";
             Press(service, "Login");
 
             Assert.Equal("InvalidPasscodeMessage", Dialogs.Shown.OfType<XMessageBox>().Single().Message);
-            Assert.False(Get<bool>(service, "IsCustomerPermitted"));
-            Assert.True(Get<bool>(service, "IsPasscodeVisible"));
+            Assert.False(service.IsCustomerPermitted);
+            Assert.True(service.IsPasscodeVisible);
         }
 
         [Fact]
         public void Service_timebase_dac_edit_asks_before_leaving_No_reverts_and_Save_stores_it()
         {
-            ViewModelBase service = Open("ServicePanelViewModel", "Service");
+            ViewModelBase service = Open((m, p, l, c) => new ServicePanelViewModel(m, p, l, c), "Service");
             service.Values["Timebase Calibrated Temp Value"].Value = 300;
             Press(service, "ShowAlignments");
             Answer(DialogButtons.Yes);
@@ -258,7 +258,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             ShowContent.Software.Clear();
             ShowContent.Software.Add(new ShowContent.RowData { Column1 = "SaHost.dll", Column2 = "1.2" });
-            ViewModelBase service = Open("ServicePanelViewModel", "Service");
+            ViewModelBase service = Open((m, p, l, c) => new ServicePanelViewModel(m, p, l, c), "Service");
             ViewModelBase serviceAlign = Go(service, "ShowAlignments");
             foreach (string action in new[] { "ADC", "LO", "IF", "IFFlatness", "CurrentSystemGain", "LoPhaseNoise" })
             {
@@ -274,7 +274,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Diagnostics_reaches_hardware_statistics_and_debug_and_debug_reaches_its_pages()
         {
-            ViewModelBase diagnostics = Open("DiagnosticsPanelViewModel", "Diagnostics");
+            ViewModelBase diagnostics = Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics");
             Assert.Equal("HardwareStatsPanelViewModel", Go(diagnostics, "ShowHardwareStatistics").GetType().Name);
             ViewModelBase debug = Go(diagnostics, "ShowDebug");
             Assert.Equal("DebugPanelViewModel", debug.GetType().Name);
@@ -304,7 +304,7 @@ namespace Xsa.Presentation.Host.Tests
             ((DataDictionary)Data).Add(new ListParam("Aaa List"));
             ((DataDictionary)Data).Add(new IntArray("Aaa Array", 7));
 
-            ViewModelBase debug = Go(Open("DiagnosticsPanelViewModel", "Diagnostics"), "ShowDebug");
+            ViewModelBase debug = Go(Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics"), "ShowDebug");
             string[] measurement = Rows(Go(debug, "MeasurementState"), "DataDictionaryContent", "Key", "Value");
             string[] system = Rows(Go(debug, "SystemState"), "DataDictionaryContent", "Key", "Value");
 
@@ -327,7 +327,7 @@ namespace Xsa.Presentation.Host.Tests
             Log.Initialize(log);
             try
             {
-                ViewModelBase debug = Go(Open("DiagnosticsPanelViewModel", "Diagnostics"), "ShowDebug");
+                ViewModelBase debug = Go(Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics"), "ShowDebug");
                 ViewModelBase tracker = Go(debug, "ShowObjectTracker");
                 Assert.Equal(10, ((LocalDataTable)tracker.Values["TrackedObjectTable"]).RowCount);
 
@@ -341,19 +341,17 @@ namespace Xsa.Presentation.Host.Tests
         }
 
         /// <summary>Creates a page as UxaSystemDialogViewModel does, then opens the dialog on it.</summary>
-        private ViewModelBase Open(string typeName, string name)
+        private T Open<T>(Func<IViewDataEx, IViewModel, Locator, ServiceContext, T> create, string name) where T : ViewModelBase
         {
-            ViewModelBase page = NewPage(typeName, name);
+            T page = NewPage(create, name);
             _dialog.Activate();
             _dialog.SwitchPage(page);
             return page;
         }
 
-        // The project file's InternalsVisibleTo item is not emitted (GenerateAssemblyInfo is false), so internal pages are made by reflection.
-        private ViewModelBase NewPage(string typeName, string name)
+        private T NewPage<T>(Func<IViewDataEx, IViewModel, Locator, ServiceContext, T> create, string name) where T : ViewModelBase
         {
-            Type type = typeof(SystemViewData).Assembly.GetType("Xsa.Presentation.Host." + typeName, true);
-            var page = (ViewModelBase)Activator.CreateInstance(type, _viewData, _dialog, _dialog.ViewLocator.CreateChild(name), _dialog.ServiceContext);
+            T page = create(_viewData, _dialog, _dialog.ViewLocator.CreateChild(name), _dialog.ServiceContext);
             _dialog.AddChild(page, true, false);
             return page;
         }
@@ -361,7 +359,7 @@ namespace Xsa.Presentation.Host.Tests
         /// <summary>Advanced's clock page, opened. Its WPF image step (UpdateElements) cannot run under Mono and is followed through the code.</summary>
         private ViewModelBase OpenClock()
         {
-            ViewModelBase advanced = Go(Open("AlignmentsPanelViewModel", "Alignments"), "AdvancedAction");
+            ViewModelBase advanced = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AdvancedAction");
             Assert.IsType<MissingMethodException>(Record.Exception(() => Press(advanced, "CharacterizeClock")));
             return (ViewModelBase)_dialog.CurrentPage;
         }
@@ -382,11 +380,6 @@ namespace Xsa.Presentation.Host.Tests
             XMessageBox box = Dialogs.Shown.OfType<XMessageBox>().First();
             Assert.Equal(buttons, box.Buttons);
             box.Close(answer);
-        }
-
-        private static T Get<T>(object o, string property)
-        {
-            return (T)o.GetType().GetProperty(property).GetValue(o);
         }
 
         private static string[] Rows(ViewModelBase page, string table, params string[] columns)

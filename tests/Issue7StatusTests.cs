@@ -3,7 +3,6 @@ namespace Xsa.Presentation.Host.Tests
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using System.Reflection;
     using System.Windows.Threading;
 
     using Agilent.SA.InstInterfaces;
@@ -50,7 +49,7 @@ namespace Xsa.Presentation.Host.Tests
                 Item("205", "Status 205 -CLEARED", StatusEntryType.STATUS, "2026/12/13 10:00:04"),
             };
 
-            var rows = Convert("ShowErrorItemToStatusInfo", items, true, true);
+            var rows = ErrorsToStatusInfo.ShowErrorItemToStatusInfo(items, true, true);
 
             Assert.Equal(new[] { "205", "204", "203", "202", "201" }, rows.Select(r => r.ID));
             Assert.Equal(new[] { StatusType.Error_Cleared, StatusType.Warning, StatusType.Info, StatusType.Error_Cleared, StatusType.Error }, rows.Select(r => r.Type).ToArray());
@@ -58,8 +57,8 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Equal("2026/12/13", rows[3].Date);
             Assert.Equal("10:00:01 AM", rows[3].Time);
             Assert.Equal("3", rows[2].Repeats);
-            Assert.Equal("Error 201 - Over -DETECTED", Convert("ShowErrorItemToStatusInfo", items, false, true)[4].Message);
-            Assert.Null(Convert("ShowErrorItemToStatusInfo", null, true, true));
+            Assert.Equal("Error 201 - Over -DETECTED", ErrorsToStatusInfo.ShowErrorItemToStatusInfo(items, false, true)[4].Message);
+            Assert.Null(ErrorsToStatusInfo.ShowErrorItemToStatusInfo(null, true, true));
         }
 
         [Fact]
@@ -76,7 +75,7 @@ namespace Xsa.Presentation.Host.Tests
                 Item("x", "Odd id", StatusEntryType.EVENT, "2026/12/13 10:00:06"),
             };
 
-            var rows = Convert("ShowErrorsHistoryList", items);
+            var rows = ErrorsToStatusInfo.ShowErrorsHistoryList(items);
 
             Assert.Equal(new[] { "Odd id", "Unknown A", "Unknown B", "Error 7", "Unknown A" }, rows.Select(r => r.Message));
             Assert.Equal(new[] { "", "", "", "4", "3" }, rows.Select(r => r.Repeats));
@@ -97,11 +96,11 @@ namespace Xsa.Presentation.Host.Tests
             Assert.True(status.Values["Redo"].IsReadOnly);
 
             status.Activate();
-            ShowPage(status, "Conditions");
+            status.ShowPage("Conditions");
             Assert.Same(status.ConditionPage, status.CurrentPage);
-            ShowPage(status, "History");
+            status.ShowPage("History");
             Assert.Same(status.HistoryPage, status.CurrentPage);
-            ShowPage(status, "Settings");
+            status.ShowPage("Settings");
             Assert.Same(status.HistoryPage, status.CurrentPage);
 
             _messages.PostError(10, "Error 10 - first", StatusEntryType.ERROR);
@@ -126,8 +125,8 @@ namespace Xsa.Presentation.Host.Tests
             var history = (StatusHistoryPageViewModel)status.HistoryPage;
             status.Activate();
 
-            ShowPage(status, "Conditions");
-            ShowPage(status, "History");
+            status.ShowPage("Conditions");
+            status.ShowPage("History");
             Assert.Equal(new[] { "Status 30" }, conditions.Conditions.Value.Select(r => r.Message));
             Assert.Equal(new[] { "Error 31 - one" }, history.History.Value.Select(r => r.Message));
 
@@ -230,7 +229,7 @@ namespace Xsa.Presentation.Host.Tests
             // Showing and clearing the pop-ups goes through Dispatcher.BeginInvoke(Delegate), which Mono
             // does not implement; only the display-off path runs here.
             var physics = (PhysicsStatusProvider)InstrumentServiceProvider.GetService<IPhysicsStatusProvider>();
-            var trigger = Activator.CreateInstance(HostType("TriggerMessageViewModel"), _host, _host.ViewLocator.CreateChild("TriggerMessages"), _host.ServiceContext);
+            var trigger = new TriggerMessageViewModel(_host, _host.ViewLocator.CreateChild("TriggerMessages"), _host.ServiceContext);
 
             _displayEnable.Value = false;
             physics.SourceWaitingForTrigger(true);
@@ -254,22 +253,6 @@ namespace Xsa.Presentation.Host.Tests
         private StatusViewModel NewStatusDialog()
         {
             return new StatusViewModel(null, _host, _host.ViewLocator.CreateChild("Status"), _host.ServiceContext);
-        }
-
-        // The project file's InternalsVisibleTo item is not emitted (GenerateAssemblyInfo is false), so internals are reached by reflection.
-        private static Type HostType(string name)
-        {
-            return typeof(StatusViewModel).Assembly.GetType("Xsa.Presentation.Host." + name, true);
-        }
-
-        private static List<StatusInfo> Convert(string method, params object[] args)
-        {
-            return (List<StatusInfo>)HostType("ErrorsToStatusInfo").GetMethod(method).Invoke(null, args);
-        }
-
-        private static void ShowPage(StatusViewModel status, string page)
-        {
-            typeof(StatusViewModel).GetMethod("ShowPage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(status, new object[] { page });
         }
 
         private static ShowErrorsItem Item(string id, string message, StatusEntryType severity, string time, int repeats = 1)

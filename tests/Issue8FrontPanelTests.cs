@@ -7,7 +7,10 @@ namespace Xsa.Presentation.Host.Tests
 
     using Agilent.SA.InstInterfaces;
     using Keysight.FrontPanel;
+    using Keysight.SASSI.FrontPanel;
     using Keysight.XFramework.Presentation;
+    using Keysight.XFramework.Presentation.Hosts.FrontPanel;
+    using Xsa.Presentation.Host.FrontPanel;
     using Xunit;
 
     /// <summary>The front-panel service over the panel device, and the key maps.</summary>
@@ -61,77 +64,59 @@ namespace Xsa.Presentation.Host.Tests
         {
             foreach (FPKey key in Enum.GetValues(typeof(FPKey)))
             {
-                var toWin = new object[] { key, null, null };
-                Assert.True((bool)Mapper("MapFrontPanel2WinKey", toWin));
-                var back = new object[] { toWin[1], toWin[2], null };
-                Assert.True((bool)Mapper("MapWinKey2FrontPanel", back));
-                Assert.Equal(key, back[2]);
+                Assert.True(WindowsKeyMapper.MapFrontPanel2WinKey(key, out ModifierKeys mod, out uint winKey));
+                Assert.True(WindowsKeyMapper.MapWinKey2FrontPanel(mod, winKey, out FPKey back));
+                Assert.Equal(key, back);
             }
-            var blue = new object[] { ModifierKeys.Control | ModifierKeys.Shift, (uint)'F', null };
-            Assert.True((bool)Mapper("MapWinKey2FrontPanel", blue));
-            Assert.Equal(FPKey.Blue, blue[2]);
-            var none = new object[] { ModifierKeys.Control | ModifierKeys.Alt | ModifierKeys.Shift, (uint)'F', null };
-            Assert.False((bool)Mapper("MapWinKey2FrontPanel", none));
-            Assert.Equal((FPKey)0, none[2]);
+            Assert.True(WindowsKeyMapper.MapWinKey2FrontPanel(ModifierKeys.Control | ModifierKeys.Shift, 'F', out FPKey blue));
+            Assert.Equal(FPKey.Blue, blue);
+            Assert.False(WindowsKeyMapper.MapWinKey2FrontPanel(ModifierKeys.Control | ModifierKeys.Alt | ModifierKeys.Shift, 'F', out FPKey none));
+            Assert.Equal((FPKey)0, none);
 
             try
             {
-                Mapper("DelMap", FPKey.Help);
-                Assert.False((bool)Mapper("MapFrontPanel2WinKey", FPKey.Help, null, null));
-                Assert.False((bool)Mapper("MapWinKey2FrontPanel", ModifierKeys.Control, (uint)'Q', null));
+                WindowsKeyMapper.DelMap(FPKey.Help);
+                Assert.False(WindowsKeyMapper.MapFrontPanel2WinKey(FPKey.Help, out _, out _));
+                Assert.False(WindowsKeyMapper.MapWinKey2FrontPanel(ModifierKeys.Control, 'Q', out _));
 
-                Mapper("AddMap", FPKey.Help, ModifierKeys.Alt, 'H');
-                var help = new object[] { ModifierKeys.Alt, (uint)'H', null };
-                Assert.True((bool)Mapper("MapWinKey2FrontPanel", help));
-                Assert.Equal(FPKey.Help, help[2]);
+                WindowsKeyMapper.AddMap(FPKey.Help, ModifierKeys.Alt, 'H');
+                Assert.True(WindowsKeyMapper.MapWinKey2FrontPanel(ModifierKeys.Alt, 'H', out FPKey help));
+                Assert.Equal(FPKey.Help, help);
             }
             finally
             {
-                Mapper("DelMap", FPKey.Help);
-                Mapper("AddMap", FPKey.Help, ModifierKeys.Control, 'Q');
+                WindowsKeyMapper.DelMap(FPKey.Help);
+                WindowsKeyMapper.AddMap(FPKey.Help, ModifierKeys.Control, 'Q');
             }
         }
 
         [Fact]
         public void KeyMapHelper_parses_descriptions_into_their_slot_and_refuses_unknown_keys()
         {
-            var map = Activator.CreateInstance(HostType("Keysight.SASSI.FrontPanel.KeyMapHelper"));
-            Func<byte, byte, string, bool> setKey = (row, col, descr) => (bool)map.GetType().GetMethod("SetKey", new[] { typeof(byte), typeof(byte), typeof(string) }).Invoke(map, new object[] { row, col, descr });
-            Func<KeyMap[]> slots = () => (KeyMap[])map.GetType().GetProperty("KeyMap").GetValue(map);
+            var map = new KeyMapHelper();
 
-            Assert.True(setKey(2, 3, " a "));
-            Assert.True(setKey(1, 4, " c | s , f "));
-            Assert.True(setKey(14, 14, "None"));
-            Assert.True(setKey(0, 1, "ROWCOL"));
-            Assert.False(setKey(2, 3, "NOSUCHKEY"));
+            Assert.True(map.SetKey(2, 3, " a "));
+            Assert.True(map.SetKey(1, 4, " c | s , f "));
+            Assert.True(map.SetKey(14, 14, "None"));
+            Assert.True(map.SetKey(0, 1, "ROWCOL"));
+            Assert.False(map.SetKey(2, 3, "NOSUCHKEY"));
 
-            KeyMap a = slots()[2 * 15 + 3];
+            KeyMap a = map.KeyMap[2 * 15 + 3];
             Assert.Equal(new byte[] { 2, 3, (byte)HidKey.KEY_A, 0 }, new[] { a.Row, a.Col, a.key, a.modifiers });
-            KeyMap f = slots()[1 * 15 + 4];
+            KeyMap f = map.KeyMap[1 * 15 + 4];
             Assert.Equal(new byte[] { (byte)HidKey.KEY_F, (byte)(ModifierKey.CONTROL | ModifierKey.SHIFT) }, new[] { f.key, f.modifiers });
-            Assert.Equal(0, slots()[224].key);
-            Assert.Equal(0xA5, slots()[1].key);
+            Assert.Equal(0, map.KeyMap[224].key);
+            Assert.Equal(0xA5, map.KeyMap[1].key);
 
-            map.GetType().GetMethod("ClearToRowCol").Invoke(map, null);
-            Assert.All(slots(), k => Assert.Equal(0xA5, k.key));
-            map.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(map, null);
-            Assert.True(slots().Select((k, i) => k.key == 0 && k.modifiers == 0 && k.Row * 15 + k.Col == i).All(ok => ok));
-        }
-
-        // The project file's InternalsVisibleTo item is not emitted (GenerateAssemblyInfo is false), so internals are reached by reflection.
-        private static Type HostType(string name)
-        {
-            return typeof(UserMenuController).Assembly.GetType(name, true);
+            map.ClearToRowCol();
+            Assert.All(map.KeyMap, k => Assert.Equal(0xA5, k.key));
+            map.Clear();
+            Assert.True(map.KeyMap.Select((k, i) => k.key == 0 && k.modifiers == 0 && k.Row * 15 + k.Col == i).All(ok => ok));
         }
 
         private static IFrontPanelService Service(IFrontPanel panel)
         {
-            return (IFrontPanelService)Activator.CreateInstance(HostType("Xsa.Presentation.Host.FrontPanel.SassiFrontPanelService"), panel);
-        }
-
-        private static object Mapper(string method, params object[] args)
-        {
-            return HostType("Keysight.XFramework.Presentation.Hosts.FrontPanel.WindowsKeyMapper").GetMethod(method).Invoke(null, args);
+            return new SassiFrontPanelService(panel);
         }
     }
 }

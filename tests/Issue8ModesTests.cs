@@ -271,7 +271,7 @@ namespace Xsa.Presentation.Host.Tests
             {
                 File.WriteAllText(Path.Combine(root, "ModeSpecificURLs.csv"), "SA,SpecAn\nBASIC,Basic\n");
                 // As UxaHostViewModel.Initialize registers it.
-                var help = (HelpManager)Activator.CreateInstance(typeof(UserMenuController).Assembly.GetType("Xsa.Presentation.Host.SaHelpManager", true), _context);
+                HelpManager help = new SaHelpManager(_context);
                 _context.Add(help);
                 _context.RootContext.Add<IHelpService>(help);
 
@@ -298,8 +298,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             // As UxaHostViewModel.ShowSelector opens it.
             var selector = new ModeMeasurementSelectorViewModel((info, clone) => _committed.Add(Tuple.Create(info, clone)), _host, _host.ViewLocator.CreateChild("ModeMeasViewSelector"), _context);
-            // UpdateContent is internal; the project file's InternalsVisibleTo item is not emitted (GenerateAssemblyInfo is false).
-            selector.GetType().GetMethod("UpdateContent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(selector, new object[] { InstrumentServiceProvider.GetService<IVirtualViewManager>().ActiveView });
+            selector.UpdateContent(InstrumentServiceProvider.GetService<IVirtualViewManager>().ActiveView);
             _host.DialogService.ShowDialog(selector, _host, null);
             return selector;
         }
