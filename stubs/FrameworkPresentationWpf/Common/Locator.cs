@@ -40,11 +40,6 @@ namespace Keysight.XFramework.Common
             return new Locator(m_tokens.Take(m_tokens.Count - levels));
         }
 
-        public int Depth
-        {
-            get { return m_tokens.Count; }
-        }
-
         public LocatorToken this[int index]
         {
             get { return m_tokens[index]; }

@@ -31,8 +31,6 @@ namespace Keysight.XFramework.Presentation.InterPlugin
 
     public class PluginManager
     {
-        private readonly List<PluginApi> m_loaded = new List<PluginApi>();
-
         public PluginManager(ServiceContext serviceContext)
         {
             InstalledPlugins = new List<PluginInfo>();
@@ -40,16 +38,10 @@ namespace Keysight.XFramework.Presentation.InterPlugin
 
         public List<PluginInfo> InstalledPlugins { get; private set; }
 
-        public IEnumerable<PluginApi> LoadedPlugins
-        {
-            get { return m_loaded; }
-        }
-
         public T LoadPlugin<T>(PluginInfo pluginInfo) where T : PluginApi
         {
             T plugin = (T)Activator.CreateInstance(Type.GetType(pluginInfo.ApiTypeName, true));
             plugin.InitializePlugin();
-            m_loaded.Add(plugin);
             return plugin;
         }
     }

@@ -173,16 +173,6 @@ namespace Keysight.XFramework.Presentation
             }
             return Connected;
         }
-
-        /// <summary>A key going down (pressed) or up on the panel; reported only while it is open.</summary>
-        public void Press(FPKey key, bool pressed)
-        {
-            Action<FPKey, bool> handler = KeyPress;
-            if (Connected && handler != null)
-            {
-                handler(key, pressed);
-            }
-        }
     }
 
     public class FrontPanelKeyPressEventArgs : EventArgs

@@ -1,6 +1,6 @@
 // Stand-in for the UI framework's instrument host view model (Keysight.XFramework.Presentation.Hosts):
 // the host of an instrument's screen, with its panels, status toolbar and key entry points. Its key
-// handlers take WPF key events, so it loads only where WPF does.
+// handlers take WPF key events, which are only compiled: the class itself loads under Mono.
 namespace Keysight.XFramework.Presentation.Hosts
 {
     using System;

@@ -82,21 +82,6 @@ namespace Keysight.XFramework.Presentation
             }
         }
 
-        // The value as text, through Converter when there is one.
-        public string FormattedValue
-        {
-            get
-            {
-                return Converter != null ? Converter.ConvertToString(Value) : Convert.ToString(Value, CultureInfo.CurrentCulture);
-            }
-            set
-            {
-                Value = Converter != null
-                    ? (T)Converter.ConvertFromString(value, typeof(T))
-                    : (T)Convert.ChangeType(value, typeof(T), CultureInfo.CurrentCulture);
-            }
-        }
-
         // Tells the view that GetFunction's answer may have changed.
         public void FireChanged()
         {

@@ -262,16 +262,6 @@ namespace Keysight.XFramework.Presentation
 
         public Func<string> FalseLabelFunc { get; set; }
 
-        // The label of the current state.
-        public string ValueLabel
-        {
-            get
-            {
-                Func<string> labelFunc = Value ? TrueLabelFunc : FalseLabelFunc;
-                return labelFunc == null ? null : labelFunc();
-            }
-        }
-
         public new bool Value
         {
             get { return (bool)Parameter.Value; }

@@ -53,12 +53,6 @@ namespace Keysight.XFramework.Presentation
 
         public ServiceContext ServiceContext { get; private set; }
 
-        /// <summary>The popups open now, oldest first.</summary>
-        public IList<PopupView> Popups
-        {
-            get { return m_popups.AsReadOnly(); }
-        }
-
         /// <summary>The contents open now, oldest first.</summary>
         public IList<object> Shown
         {

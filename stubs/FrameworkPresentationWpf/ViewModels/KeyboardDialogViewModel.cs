@@ -63,12 +63,6 @@ namespace Keysight.XFramework.Presentation
             return keyboard;
         }
 
-        /// <summary>The Enter key.</summary>
-        public void Enter()
-        {
-            ModalResult(DialogButtons.OK);
-        }
-
         /// <summary>OK takes the text if it passes the check (else the keyboard stays open); any other answer dismisses it.</summary>
         public override void ModalResult(DialogButtons result)
         {

@@ -101,21 +101,6 @@ namespace Agilent.SA.InstInterfaces
             Raise(StatusLineChanged, new StatusLineEventArgs(StatusLine));
         }
 
-        public void ClearCondition(int id)
-        {
-            string idText = id.ToString(CultureInfo.InvariantCulture);
-            int removed;
-            lock (_lock)
-            {
-                removed = _conditions.RemoveAll(c => c.Item.Id == idText);
-            }
-
-            if (removed > 0)
-            {
-                Raise(StatusLineChanged, new StatusLineEventArgs(StatusLine));
-            }
-        }
-
         // The current conditions, oldest first.
         public List<ShowErrorsItem> GetStatusItems()
         {
@@ -149,16 +134,6 @@ namespace Agilent.SA.InstInterfaces
         {
             ClearShowErrorsQueue();
             Raise(ClsEvent, EventArgs.Empty);
-        }
-
-        public void ShowPopup(string message, StatusEntryType type)
-        {
-            Raise(ShowPopupMessage, new MessageLineEventArgs(message, type));
-        }
-
-        public void ClearPopup()
-        {
-            Raise(ClearPopupMessage, EventArgs.Empty);
         }
 
         private static StatusEntryType ToLineType(StatusEntryType severity)

@@ -48,11 +48,6 @@ namespace Keysight.SA.Data
             return _parameters.Remove(key);
         }
 
-        public bool ContainsKey(string key)
-        {
-            return _parameters.ContainsKey(key);
-        }
-
         public T SafeGet<T>(string key)
         {
             IParameter parameter = this[key];

@@ -26,14 +26,6 @@ namespace Agilent.SA.InstInterfaces
             }
         }
 
-        public static void RemoveService<T>()
-        {
-            lock (Services)
-            {
-                Services.Remove(typeof(T));
-            }
-        }
-
         // Forgets every service (tests start from an empty registry).
         public static void Clear()
         {

@@ -203,10 +203,6 @@ namespace Keysight.SA.Data
 
     public class IntParameter : Parameter, IIntParameter
     {
-        public IntParameter()
-            : this(null, 0)
-        {
-        }
 
         public IntParameter(string key, int defaultValue)
             : base(key, defaultValue)
@@ -240,10 +236,6 @@ namespace Keysight.SA.Data
 
     public class Int64Parameter : Parameter, IInt64Parameter
     {
-        public Int64Parameter()
-            : this(null, 0L)
-        {
-        }
 
         public Int64Parameter(string key, long defaultValue)
             : base(key, defaultValue)

@@ -24,11 +24,6 @@ namespace Agilent.SA.InstInterfaces
         private readonly ISystemDataService _systemData;
         private readonly List<CultureInfo> _supportedCultures;
 
-        public SystemApplication(IEnumerable<string> supportedCultureNames)
-            : this(null, supportedCultureNames)
-        {
-        }
-
         public SystemApplication(ISystemDataService systemData, IEnumerable<string> supportedCultureNames)
         {
             _systemData = systemData;

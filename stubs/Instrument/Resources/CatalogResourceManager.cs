@@ -26,15 +26,5 @@ namespace SAResources
             string text;
             return texts.TryGetValue(name, out text) ? text : null;
         }
-
-        public override object GetObject(string name)
-        {
-            return GetString(name, null);
-        }
-
-        public override object GetObject(string name, CultureInfo culture)
-        {
-            return GetString(name, culture);
-        }
     }
 }

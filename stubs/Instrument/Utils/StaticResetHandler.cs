@@ -18,19 +18,5 @@ namespace Agilent.SA.Utils
                 resets[type] = reset;
             }
         }
-
-        public static void ResetAll()
-        {
-            StaticResetDelegate[] all;
-            lock (resets)
-            {
-                all = new StaticResetDelegate[resets.Count];
-                resets.Values.CopyTo(all, 0);
-            }
-            foreach (var reset in all)
-            {
-                reset();
-            }
-        }
     }
 }
