@@ -74,9 +74,8 @@ namespace Keysight.XFramework.Presentation
     }
 
     /// <summary>
-    /// A front panel with no hardware behind it: it keeps the settings it is given while it is open,
-    /// lists every call in <see cref="Calls"/>, and raises KeyPress for the keys pressed on it.
-    /// A setting sent while the panel is closed is refused.
+    /// A front panel with no hardware behind it: it lists every call in <see cref="Calls"/>, takes
+    /// settings while it is open and refuses them while it is closed.
     /// </summary>
     public class FrontPanelDevice : IFrontPanel
     {
@@ -98,15 +97,6 @@ namespace Keysight.XFramework.Presentation
             get { return m_calls; }
         }
 
-        public byte RpgSamplePeriod { get; private set; }
-
-        public byte BacklightBrightness { get; private set; }
-
-        public bool BacklightEnabled { get; private set; }
-
-        public bool AlwaysReportRowCol { get; private set; }
-
-        public Leds LedsOn { get; private set; }
 
         public bool Open()
         {
@@ -125,52 +115,33 @@ namespace Keysight.XFramework.Presentation
 
         public bool SetRpgSamplePeriod(byte periodMs)
         {
-            m_calls.Add("SetRpgSamplePeriod(" + periodMs + ")");
-            if (Connected)
-            {
-                RpgSamplePeriod = periodMs;
-            }
-            return Connected;
+            return Record("SetRpgSamplePeriod(" + periodMs + ")");
         }
 
         public bool SetBacklightBrightness(byte intensityPercent)
         {
-            m_calls.Add("SetBacklightBrightness(" + intensityPercent + ")");
-            if (Connected && intensityPercent <= 100)
-            {
-                BacklightBrightness = intensityPercent;
-                return true;
-            }
-            return false;
+            return Record("SetBacklightBrightness(" + intensityPercent + ")") && intensityPercent <= 100;
         }
 
         public bool SetBacklightEnable(bool enable)
         {
-            m_calls.Add("SetBacklightEnable(" + enable + ")");
-            if (Connected)
-            {
-                BacklightEnabled = enable;
-            }
-            return Connected;
+            return Record("SetBacklightEnable(" + enable + ")");
         }
 
         public bool SetAlwaysReportRowColEnable(bool enable)
         {
-            m_calls.Add("SetAlwaysReportRowColEnable(" + enable + ")");
-            if (Connected)
-            {
-                AlwaysReportRowCol = enable;
-            }
-            return Connected;
+            return Record("SetAlwaysReportRowColEnable(" + enable + ")");
         }
 
         public bool SetLedsOn(Leds leds)
         {
-            m_calls.Add("SetLedsOn(" + (byte)leds + ")");
-            if (Connected)
-            {
-                LedsOn = leds;
-            }
+            return Record("SetLedsOn(" + (byte)leds + ")");
+        }
+
+        // Lists the call; a setting reaches the panel only while it is open.
+        private bool Record(string call)
+        {
+            m_calls.Add(call);
             return Connected;
         }
     }

@@ -123,7 +123,33 @@ namespace Keysight.SA.Data
         new bool DefaultValue { get; set; }
     }
 
-    public class BooleanParameter : Parameter, IBooleanParameter
+    // A parameter whose value is of type T: values given as object are converted to T.
+    public abstract class Parameter<T> : Parameter
+    {
+        protected Parameter(string key, T defaultValue)
+            : base(key, defaultValue)
+        {
+        }
+
+        public T Value
+        {
+            get { return (T)RawValue; }
+            set { SetRawValue(value); }
+        }
+
+        public T DefaultValue
+        {
+            get { return (T)RawDefault; }
+            set { RawDefault = value; }
+        }
+
+        protected override object Coerce(object value)
+        {
+            return value == null ? (object)default(T) : Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+        }
+    }
+
+    public class BooleanParameter : Parameter<bool>, IBooleanParameter
     {
         public BooleanParameter()
             : this(null, false)
@@ -134,23 +160,6 @@ namespace Keysight.SA.Data
             : base(key, defaultValue)
         {
         }
-
-        public bool Value
-        {
-            get { return (bool)RawValue; }
-            set { SetRawValue(value); }
-        }
-
-        public bool DefaultValue
-        {
-            get { return (bool)RawDefault; }
-            set { RawDefault = value; }
-        }
-
-        protected override object Coerce(object value)
-        {
-            return Convert.ToBoolean(value, CultureInfo.InvariantCulture);
-        }
     }
 
     public interface IStringParameter : IParameter
@@ -160,7 +169,7 @@ namespace Keysight.SA.Data
         new string DefaultValue { get; set; }
     }
 
-    public class StringParameter : Parameter, IStringParameter
+    public class StringParameter : Parameter<string>, IStringParameter
     {
         public StringParameter()
             : this(null, string.Empty)
@@ -170,23 +179,6 @@ namespace Keysight.SA.Data
         public StringParameter(string key, string defaultValue)
             : base(key, defaultValue)
         {
-        }
-
-        public string Value
-        {
-            get { return (string)RawValue; }
-            set { SetRawValue(value); }
-        }
-
-        public string DefaultValue
-        {
-            get { return (string)RawDefault; }
-            set { RawDefault = value; }
-        }
-
-        protected override object Coerce(object value)
-        {
-            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
 
@@ -201,29 +193,11 @@ namespace Keysight.SA.Data
         new int DefaultValue { get; set; }
     }
 
-    public class IntParameter : Parameter, IIntParameter
+    public class IntParameter : Parameter<int>, IIntParameter
     {
-
         public IntParameter(string key, int defaultValue)
             : base(key, defaultValue)
         {
-        }
-
-        public int Value
-        {
-            get { return (int)RawValue; }
-            set { SetRawValue(value); }
-        }
-
-        public int DefaultValue
-        {
-            get { return (int)RawDefault; }
-            set { RawDefault = value; }
-        }
-
-        protected override object Coerce(object value)
-        {
-            return Convert.ToInt32(value, CultureInfo.InvariantCulture);
         }
     }
 
@@ -234,29 +208,11 @@ namespace Keysight.SA.Data
         new long DefaultValue { get; set; }
     }
 
-    public class Int64Parameter : Parameter, IInt64Parameter
+    public class Int64Parameter : Parameter<long>, IInt64Parameter
     {
-
         public Int64Parameter(string key, long defaultValue)
             : base(key, defaultValue)
         {
-        }
-
-        public long Value
-        {
-            get { return (long)RawValue; }
-            set { SetRawValue(value); }
-        }
-
-        public long DefaultValue
-        {
-            get { return (long)RawDefault; }
-            set { RawDefault = value; }
-        }
-
-        protected override object Coerce(object value)
-        {
-            return Convert.ToInt64(value, CultureInfo.InvariantCulture);
         }
     }
 }
