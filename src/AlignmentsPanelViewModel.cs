@@ -31,7 +31,6 @@ namespace Xsa.Presentation.Host
         private ShowAlignStatsPanelViewModel AlignStatsPanel;
         private TimebaseDacPanelViewModel TimebaseDacPanel;
         private AdvancedPanelViewModel AdvancedPanel;
-        private AlignDataPanelViewModel AlignDataPanel;
 
         #endregion
 
@@ -82,9 +81,6 @@ namespace Xsa.Presentation.Host
             AddChild(AdvancedPanel = new AdvancedPanelViewModel(ViewData, this,
                 ViewLocator.CreateChild("Advanced"), ServiceContext));
 
-            AddChild(AlignDataPanel = new AlignDataPanelViewModel(ViewData, this,
-                ViewLocator.CreateChild("AlignData"), ServiceContext));
-
             AddValue(new ActionValue("AutoAlignAction")
             {
                 LabelFunc = Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.AutoAlign,
@@ -125,12 +121,6 @@ namespace Xsa.Presentation.Host
             {
                 LabelFunc = Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.Advanced,
                 Action = OnAdvanced
-            });
-
-            AddValue(new ActionValue("AlignDataAction")
-            {
-                LabelFunc = () => Agilent.SA.Application.ResourceCatalog.SoftpanelResources.BackupOrRestoreAlignData,
-                Action = () => SwitchPage(AlignDataPanel)
             });
 
             _backupAction = new ActionValue("BackupRestoreAlignData")

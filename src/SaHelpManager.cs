@@ -94,8 +94,8 @@ namespace Xsa.Presentation.Host
 		{
 			base.LoadHelpIdsInternal(locator);
 
-			// The ancestor two levels up is treated as the measurement, so the map is reloaded
-			// only when the measurement changes.
+			// The ancestor at level 2 from the root (mode at 1, measurement at 2) is the
+			// measurement, so the map is reloaded only when the measurement changes.
 			Locator l = locator.Ancestor(2);
 			if (_currentMeasurement == l) {
 				return;

@@ -86,14 +86,5 @@ namespace Xsa.Presentation.Host.Tests
                 new[] { @"Warning:Saved C:\Temp\a.state {1}", "Error:Recall of b.state failed" },
                 MessageLogger.Instance.Entries.Select(e => e.Type + ":" + e.Message));
         }
-
-        /// <summary>A host as the framework loads one; UxaHost itself needs WPF.</summary>
-        private sealed class TestHost : PresentationHostBase
-        {
-            public override IViewModel CreateHostViewModel(ServiceContext serviceContext)
-            {
-                return null;
-            }
-        }
     }
 }

@@ -8,7 +8,7 @@ namespace Xsa.Presentation.Host.Tests
     using Agilent.Sa.SystemApplication;
     using Agilent.SA.Application;
     using Agilent.SA.InstInterfaces;
-    using Agilent.SA.PlatformDatabase;
+    using Agilent.SA.SystemInternal;
     using Agilent.SA.Types;
     using Agilent.SA.Utils;
     using Keysight.SA.Data;
@@ -53,7 +53,7 @@ namespace Xsa.Presentation.Host.Tests
             {
                 { "AutoAlignAction", "AutoAlignPanelViewModel" }, { "AlignNowAction", "AlignNowPanelViewModel" },
                 { "AlignStatsAction", "ShowAlignStatsPanelViewModel" }, { "TimebaseDacAction", "TimebaseDacPanelViewModel" },
-                { "AdvancedAction", "AdvancedPanelViewModel" }, { "AlignDataAction", "AlignDataPanelViewModel" },
+                { "AdvancedAction", "AdvancedPanelViewModel" },
             };
             foreach (var target in targets)
             {
@@ -167,7 +167,6 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Noise_floor_runs_only_on_OK_and_its_completion_stops_ticker_and_progress_once()
         {
-            ((PlatformDatabaseData)InstrumentServiceProvider.GetService<IPlatformDatabase>()).Items["FreqMax"] = 26.5e9;
             var advanced = (AdvancedPanelViewModel)Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AdvancedAction");
             var shown = new List<bool>();
             advanced.PropertyChanged += (s, e) => shown.Add(advanced.ShowProgressBar);
@@ -183,6 +182,7 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Equal(1, advanced.Values["NoiseFloorProgressValue"].Value);
             var ticker = (System.Timers.Timer)advanced.GetType().GetField("_noiseFloorTicker", Private).GetValue(advanced);
             Assert.False(ticker.Enabled);
+            Assert.Equal(6000, ticker.Interval);
             _align.AlignAll(null);
             Assert.Equal(2, shown.Count);
         }
@@ -323,21 +323,13 @@ namespace Xsa.Presentation.Host.Tests
             {
                 ObjectTracker.Track(o);
             }
-            var log = new ListLogger();
-            Log.Initialize(log);
-            try
-            {
-                ViewModelBase debug = Go(Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics"), "ShowDebug");
-                ViewModelBase tracker = Go(debug, "ShowObjectTracker");
-                Assert.Equal(10, ((LocalDataTable)tracker.Values["TrackedObjectTable"]).RowCount);
+            MessageLogger.Instance.Clear();
+            ViewModelBase debug = Go(Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics"), "ShowDebug");
+            ViewModelBase tracker = Go(debug, "ShowObjectTracker");
+            Assert.Equal(10, ((LocalDataTable)tracker.Values["TrackedObjectTable"]).RowCount);
 
-                Press(debug, "Dump");
-                Assert.Contains(log.Messages, m => m.StartsWith("Object tracker") && m.Contains("System.Decimal, "));
-            }
-            finally
-            {
-                Log.Initialize(null);
-            }
+            Press(debug, "Dump");
+            Assert.Contains(MessageLogger.Instance.Entries, e => e.Message.StartsWith("Object tracker") && e.Message.Contains("System.Decimal, "));
         }
 
         /// <summary>Creates a page as UxaSystemDialogViewModel does, then opens the dialog on it.</summary>
@@ -418,16 +410,6 @@ namespace Xsa.Presentation.Host.Tests
         private sealed class ListParam : StringParameter, IListParameter
         {
             public ListParam(string key) : base(key, "") { }
-        }
-
-        private sealed class ListLogger : ILogger
-        {
-            public readonly List<string> Messages = new List<string>();
-
-            public void Log(Func<string> id, LogLevel level, Exception exception, string message, params object[] arguments)
-            {
-                Messages.Add(message);
-            }
         }
     }
 }

@@ -269,13 +269,5 @@ namespace Xsa.Presentation.Host.Tests
             Dispatcher.PushFrame(frame);
             timer.Stop();
         }
-
-        private sealed class TestHost : PresentationHostBase
-        {
-            public override IViewModel CreateHostViewModel(ServiceContext serviceContext)
-            {
-                return null;
-            }
-        }
     }
 }

@@ -1,6 +1,7 @@
 namespace Xsa.Presentation.Host.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
     using System.Windows.Input;
@@ -39,24 +40,30 @@ namespace Xsa.Presentation.Host.Tests
         }
 
         [Fact]
-        public void Service_calls_reach_the_device_and_activity_moves_the_last_activity_time()
+        public void A_key_on_the_contexts_front_panel_reaches_the_host_and_moves_the_last_activity_time_while_open()
         {
-            var device = new FrontPanelDevice(KeyboardLayout.Layout4U);
-            var service = Service(device);
-
-            Assert.True(service.Open() && service.Connected);
-            Assert.True(service.SetRpgSamplePeriod(7) && service.SetBacklightBrightness(40) && service.SetBacklightEnable(true)
-                && service.SetAlwaysReportAltInput(true) && service.SetLedsOn(0));
-            Assert.False(service.SetBacklightBrightness(120));
-            Assert.True(service.Close());
-            Assert.Equal(
-                new[] { "Open", "SetRpgSamplePeriod(7)", "SetBacklightBrightness(40)", "SetBacklightEnable(True)", "SetAlwaysReportRowColEnable(True)", "SetLedsOn(0)", "SetBacklightBrightness(120)", "Close" },
-                device.Calls);
-
+            InstrumentCore.RegisterServices();
+            var device = (FrontPanelDevice)new TestHost().ServiceContext.Get<IFrontPanel>();
+            // As UxaHost.Run joins the panel: the front-panel service over it, and its ReportKeyActivity on each press.
+            InstrumentServiceProvider.AddService<IFrontPanelService>(Service(device));
+            var service = InstrumentServiceProvider.GetService<IFrontPanelService>();
+            var keys = new List<string>();
+            device.KeyPress += (key, pressed) =>
+            {
+                keys.Add(key + " " + pressed);
+                if (pressed) service.ReportActivity();
+            };
             DateTime before = service.GetLastActivity();
             Thread.Sleep(20);
-            service.ReportActivity();
+
+            device.KeyEvent(FPKey.Preset, true);
+            device.KeyEvent(FPKey.Preset, false);
             Assert.True(service.GetLastActivity() > before);
+            Assert.True(service.Close());
+            device.KeyEvent(FPKey.Mode, true);
+
+            Assert.Equal(new[] { "Preset True", "Preset False" }, keys);
+            Assert.True(service.Open());
         }
 
         [Fact]

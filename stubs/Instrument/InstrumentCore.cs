@@ -50,7 +50,9 @@ namespace Agilent.SA.InstInterfaces
             InstrumentServiceProvider.AddService<IScpiSession>(scpi);
             InstrumentServiceProvider.AddService<IDiagRuntimeData>(new DiagRuntimeData());
             InstrumentServiceProvider.AddService<IPhysicsStatusProvider>(new PhysicsStatusProvider());
-            InstrumentServiceProvider.AddService<IPlatformDatabase>(new PlatformDatabaseData());
+            PlatformDatabaseData platform = new PlatformDatabaseData();
+            platform.Items["FreqMax"] = 26.5e9;
+            InstrumentServiceProvider.AddService<IPlatformDatabase>(platform);
         }
     }
 }

@@ -34,10 +34,10 @@ namespace Keysight.XFramework.Common
             return new Locator(m_tokens.Concat(new[] { new LocatorToken(name, index) }));
         }
 
-        /// <summary>The locator <paramref name="levels"/> levels above this one.</summary>
-        public Locator Ancestor(int levels)
+        /// <summary>The ancestor at <paramref name="level"/> counted from the root (level 0): this locator's first level + 1 tokens.</summary>
+        public Locator Ancestor(int level)
         {
-            return new Locator(m_tokens.Take(m_tokens.Count - levels));
+            return new Locator(m_tokens.Take(level + 1));
         }
 
         public LocatorToken this[int index]

@@ -1,10 +1,12 @@
 // Stand-in for the UI framework's service registry (Keysight.XFramework.Common.ServiceContext):
-// services kept by type, looked up here and then in the parent contexts up to the root.
+// services kept by type, looked up here and then in the parent contexts up to the root. A root
+// context holds the framework's plug-in manager and the instrument's front-panel device.
 namespace Keysight.XFramework.Common
 {
     using System;
     using System.Collections.Generic;
 
+    using Keysight.XFramework.Presentation;
     using Keysight.XFramework.Presentation.InterPlugin;
 
     public class ServiceContext : IDisposable
@@ -23,11 +25,14 @@ namespace Keysight.XFramework.Common
             get { return Parent == null ? this : Parent.RootContext; }
         }
 
-        /// <summary>A new root context holding the framework's own services.</summary>
+        /// <summary>A new root context holding the framework's own services and the instrument's front panel, opened.</summary>
         public static ServiceContext CreateRootContext()
         {
             ServiceContext root = new ServiceContext(null);
             root.Add(new PluginManager(root));
+            FrontPanelDevice frontPanel = new FrontPanelDevice(KeyboardLayout.UXA);
+            frontPanel.Open();
+            root.Add<IFrontPanel>(frontPanel);
             return root;
         }
 

@@ -1,8 +1,10 @@
 // Stand-in for the UI framework's search, print and screen-capture services
-// (Keysight.XFramework.Presentation.Hosts). Rendering the screen needs WPF, so the capture only
-// records the request.
+// (Keysight.XFramework.Presentation.Hosts). The capture renders the main window, which needs WPF:
+// built, not run here.
 namespace Keysight.XFramework.Presentation.Hosts
 {
+    using System.Windows;
+    using System.Windows.Media;
     using System.Windows.Media.Imaging;
 
     using Keysight.XFramework.Common;
@@ -35,17 +37,19 @@ namespace Keysight.XFramework.Presentation.Hosts
 
         public SkinColor CurrentSkin { get; set; }
 
-        public int CaptureCount { get; private set; }
-
         public BitmapFrame CapturedBitmap
         {
             get { return (BitmapFrame)m_capturedBitmap; }
         }
 
+        /// <summary>Renders the application's main window to a bitmap and keeps it as <see cref="CapturedBitmap"/>.</summary>
         public void CaptureScreen()
         {
-            CaptureCount++;
             m_capturedBitmap = null;
+            Window window = Application.Current.MainWindow;
+            RenderTargetBitmap bitmap = new RenderTargetBitmap((int)window.ActualWidth, (int)window.ActualHeight, 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(window);
+            m_capturedBitmap = BitmapFrame.Create(bitmap);
         }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the UI framework's diagnostics (Keysight.XFramework.Common.Infrastructure): the object
 // tracker, the diagnostic report, the list of binding errors and the framework's build information.
+// A report is published to the instrument's message logger (MessageLogger.Instance), where the
+// running program keeps its log.
 namespace Keysight.XFramework.Common.Infrastructure
 {
     using System;
@@ -9,6 +11,8 @@ namespace Keysight.XFramework.Common.Infrastructure
     using System.Linq;
     using System.Reflection;
     using System.Text;
+
+    using Agilent.SA.SystemInternal;
 
     /// <summary>
     /// Counts, per type, the objects reported to it: created, disposed, and collected without
@@ -95,7 +99,7 @@ namespace Keysight.XFramework.Common.Infrastructure
         }
     }
 
-    /// <summary>A diagnostic report: the sections asked for, filled in and then written to the log.</summary>
+    /// <summary>A diagnostic report: the sections asked for, filled in and then written to the message logger.</summary>
     public class DiagnosticReport
     {
         private readonly StringBuilder m_text = new StringBuilder();
@@ -119,7 +123,7 @@ namespace Keysight.XFramework.Common.Infrastructure
 
         internal void Publish()
         {
-            Log.Info(Text);
+            MessageLogger.Instance.PublishData(Text, EventLogEntryType.Information);
         }
     }
 

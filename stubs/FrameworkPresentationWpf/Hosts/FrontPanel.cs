@@ -1,9 +1,8 @@
 // Stand-in for the UI framework's front-panel types (Keysight.XFramework.Presentation): the keys, the
-// keyboard layouts and LEDs, the panel interface, and a panel device that records what it is asked.
+// keyboard layouts and LEDs, the panel interface, and the panel device that the root context holds.
 namespace Keysight.XFramework.Presentation
 {
     using System;
-    using System.Collections.Generic;
 
     public enum FPKey
     {
@@ -74,13 +73,12 @@ namespace Keysight.XFramework.Presentation
     }
 
     /// <summary>
-    /// A front panel with no hardware behind it: it lists every call in <see cref="Calls"/>, takes
-    /// settings while it is open and refuses them while it is closed.
+    /// The instrument's front panel as the framework connects to it: its one entry is a key going
+    /// down or up (<see cref="KeyEvent"/>), which it reports while it is open; it takes settings while
+    /// it is open and refuses them while it is closed.
     /// </summary>
     public class FrontPanelDevice : IFrontPanel
     {
-        private readonly List<string> m_calls = new List<string>();
-
         public FrontPanelDevice(KeyboardLayout layout)
         {
             KeyboardLayout = layout;
@@ -92,22 +90,24 @@ namespace Keysight.XFramework.Presentation
 
         public bool Connected { get; private set; }
 
-        public IList<string> Calls
+        /// <summary>The panel's key <paramref name="key"/> went down (<paramref name="pressed"/> true) or up.</summary>
+        public void KeyEvent(FPKey key, bool pressed)
         {
-            get { return m_calls; }
+            Action<FPKey, bool> handler = KeyPress;
+            if (Connected && handler != null)
+            {
+                handler(key, pressed);
+            }
         }
-
 
         public bool Open()
         {
-            m_calls.Add("Open");
             Connected = true;
             return true;
         }
 
         public bool Close()
         {
-            m_calls.Add("Close");
             bool wasOpen = Connected;
             Connected = false;
             return wasOpen;
@@ -115,33 +115,26 @@ namespace Keysight.XFramework.Presentation
 
         public bool SetRpgSamplePeriod(byte periodMs)
         {
-            return Record("SetRpgSamplePeriod(" + periodMs + ")");
+            return Connected;
         }
 
         public bool SetBacklightBrightness(byte intensityPercent)
         {
-            return Record("SetBacklightBrightness(" + intensityPercent + ")") && intensityPercent <= 100;
+            return Connected && intensityPercent <= 100;
         }
 
         public bool SetBacklightEnable(bool enable)
         {
-            return Record("SetBacklightEnable(" + enable + ")");
+            return Connected;
         }
 
         public bool SetAlwaysReportRowColEnable(bool enable)
         {
-            return Record("SetAlwaysReportRowColEnable(" + enable + ")");
+            return Connected;
         }
 
         public bool SetLedsOn(Leds leds)
         {
-            return Record("SetLedsOn(" + (byte)leds + ")");
-        }
-
-        // Lists the call; a setting reaches the panel only while it is open.
-        private bool Record(string call)
-        {
-            m_calls.Add(call);
             return Connected;
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the UI framework's WPF application (Keysight.XFramework.Presentation.Hosts.MainWpfApplication):
-// it opens the main window, has the host plug-in create the host view model and shows it there, and
+// it opens the main window, initializes the host plug-in, has it create the host view model and shows it there, and
 // passes the window's closing, its messages and its keys on. WPF: built, not run here.
 namespace Keysight.XFramework.Presentation.Hosts
 {
@@ -11,6 +11,7 @@ namespace Keysight.XFramework.Presentation.Hosts
 
     using Keysight.XFramework.Common;
     using Keysight.XFramework.Common.Infrastructure;
+    using Keysight.XFramework.Presentation.InterPlugin;
 
     public class MainWpfApplication : Application
     {
@@ -46,8 +47,13 @@ namespace Keysight.XFramework.Presentation.Hosts
                 shell.TitleChanged += (sender, e) => window.Title = shell.Title;
             }
 
-            // The host plug-in registered in the context creates the host view model once the window exists.
+            // The host plug-in registered in the context is initialized, then creates the host view
+            // model once the window exists.
             IHostPluginViewModelApi hostPlugin = ServiceContext.Get<IHostPluginViewModelApi>();
+            if (hostPlugin is PluginApi)
+            {
+                ((PluginApi)hostPlugin).InitializePlugin();
+            }
             IViewModel host = hostPlugin != null ? hostPlugin.CreateHostViewModel(ServiceContext) : ServiceContext.Get<IHostViewModel>();
             window.DataContext = host;
             InstrumentHostViewModel instrumentHost = host as InstrumentHostViewModel;

@@ -26,9 +26,6 @@ namespace Keysight.XFramework.Presentation
             m_validate = validate;
             m_closeAction = closeAction;
             Text = text;
-            SelectAll = selectAll;
-            EnterLabel = enterLabel;
-            Behavior = enterKeyBehavior;
             Initialize();
             Name.Value = title;
         }
@@ -37,12 +34,6 @@ namespace Keysight.XFramework.Presentation
         public static KeyboardDialogViewModel Instance { get; private set; }
 
         public string Text { get; set; }
-
-        public bool SelectAll { get; private set; }
-
-        public string EnterLabel { get; private set; }
-
-        public EnterKeyBehavior Behavior { get; private set; }
 
         /// <summary>What the check said about the last confirmed text; null when it passed.</summary>
         public string ErrorMessage { get; private set; }

@@ -31,11 +31,11 @@ namespace Keysight.XFramework.Presentation.Hosts
             AddValue(new LocalActionValue("Redo"));
         }
 
-        /// <summary>Builds a <typeparamref name="T"/> (a page taking view data, parent, locator, services) under <paramref name="name"/> and adds it.</summary>
-        public T AddChild<T>(string name, bool attach) where T : IViewModel
+        /// <summary>Builds a <typeparamref name="T"/> (a page taking view data, parent, locator, services) under <paramref name="name"/> and adds it as a page; <paramref name="activate"/> activates it.</summary>
+        public T AddChild<T>(string name, bool activate) where T : IViewModel
         {
             T child = (T)Activator.CreateInstance(typeof(T), ViewData, this, ViewLocator.CreateChild(name), ServiceContext);
-            AddChild(child, attach, false);
+            AddChild(child, true, activate);
             return child;
         }
     }

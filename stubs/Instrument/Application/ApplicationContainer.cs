@@ -40,11 +40,6 @@ namespace Agilent.SA.InstInterfaces
 
         public bool ApplicationChangeInProcess { get; private set; }
 
-        // Set when the host has handled the last load (DisplayWaitSet) or switch (DisplaySwitchedWaitSet).
-        public bool DisplayWaitIsSet { get; private set; }
-
-        public bool DisplaySwitchedWaitIsSet { get; private set; }
-
         // Only the catalog's applications whose licence the licence handler grants.
         public Hashtable LicensedApplications
         {
@@ -122,8 +117,6 @@ namespace Agilent.SA.InstInterfaces
                 }
 
                 _currentApplication = application;
-                DisplayWaitIsSet = false;
-                DisplaySwitchedWaitIsSet = false;
                 if (firstLoad)
                 {
                     Raise(ContainerEventType.ApplicationLoaded, info);
@@ -148,14 +141,14 @@ namespace Agilent.SA.InstInterfaces
             }
         }
 
+        // The host has shown the loaded (DisplayWaitSet) or switched (DisplaySwitchedWaitSet)
+        // application; the core waits for nothing here.
         public void DisplayWaitSet()
         {
-            DisplayWaitIsSet = true;
         }
 
         public void DisplaySwitchedWaitSet()
         {
-            DisplaySwitchedWaitIsSet = true;
         }
 
         private void Raise(ContainerEventType eventType, IApplicationInfo info)

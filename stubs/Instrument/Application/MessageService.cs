@@ -9,8 +9,8 @@ namespace Agilent.SA.InstInterfaces
     using Agilent.SA.Types;
     using Keysight.Ccl.Api.UI.Scpi;
 
-    // Keeps the error queue (posted errors, oldest first; posting the newest entry again counts a
-    // repeat) and the current conditions (status entries by id). The message line follows the
+    // Keeps the error queue (posted errors, oldest first; posting the newest entry again with an id
+    // above 0 counts a repeat, ids of 0 and below are queued each time) and the current conditions (status entries by id). The message line follows the
     // posted errors, the status line the newest current condition. Also raises *CLS (ClsEvent).
     public class MessageService : IMessageService, ISAScpiEvents
     {
@@ -74,7 +74,7 @@ namespace Agilent.SA.InstInterfaces
             lock (_lock)
             {
                 ShowErrorsItem last = _errorQueue.LastOrDefault();
-                if (last != null && last.Item.Id == idText && last.Item.Message == message)
+                if (id > 0 && last != null && last.Item.Id == idText && last.Item.Message == message)
                 {
                     last.RptCount++;
                     last.Item.Time = Now();
