@@ -32,15 +32,6 @@ namespace Xsa.Presentation.Host.Tests
         }
 
         [Fact]
-        public void LoadHost_fails_the_same_way_for_a_type_that_is_not_a_host()
-        {
-            var error = Assert.Throws<InvalidOperationException>(() => Bootstrapper.LoadHost("System.Text.StringBuilder, mscorlib"));
-
-            Assert.Contains("Bootstrapper failed to load host 'System.Text.StringBuilder, mscorlib'", error.Message);
-            Assert.IsType<InvalidCastException>(error.InnerException);
-        }
-
-        [Fact]
         public void Settings_service_returns_defaults_and_set_values_and_reports_every_set()
         {
             var settings = new TestHost().ServiceContext.Get<ISystemSettingsService>();

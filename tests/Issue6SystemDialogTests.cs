@@ -14,18 +14,14 @@ namespace Xsa.Presentation.Host.Tests
     /// <summary>The System dialog, built as UxaHostViewModel builds it.</summary>
     public class Issue6SystemDialogTests
     {
-        private readonly ServiceContext _serviceContext = ServiceContext.CreateRootContext();
-
         public Issue6SystemDialogTests()
         {
             InstrumentCore.RegisterServices();
-            _serviceContext.Add<ISystemSettingsService>(new XSettingsManager(_serviceContext));
         }
 
-        private UxaSystemDialogViewModel CreateDialog()
+        private static UxaSystemDialogViewModel CreateDialog()
         {
-            var host = new HostViewModel(Locator.CreateRoot("UXA"), _serviceContext);
-            return new UxaSystemDialogViewModel(new SystemViewData(_serviceContext), host, host.ViewLocator.CreateChild("System"), _serviceContext);
+            return new TestHost().CreateSystemDialog();
         }
 
         [Theory]
@@ -77,9 +73,8 @@ namespace Xsa.Presentation.Host.Tests
         public void A_setting_changed_on_a_page_opened_from_the_dialog_reaches_the_data_dictionary()
         {
             var dialog = CreateDialog();
-            var page = dialog.Pages.OfType<UserInterfacePanelViewModel>().Single();
+            var page = TestHost.OpenPage<UserInterfacePanelViewModel>(dialog);
 
-            dialog.SwitchPage(page);
             ((BooleanParamValue)page.Values["SystemAnnotations"]).Value = false;
 
             Assert.Same(page, dialog.CurrentPage);

@@ -95,7 +95,10 @@ namespace Xsa.Presentation.Host.Tests
             Assert.True(status.Values["Undo"].IsReadOnly);
             Assert.True(status.Values["Redo"].IsReadOnly);
 
-            status.Activate();
+            // As the status bar opens it (ShowStatusSettings without a page name): on its first page.
+            status.Activate(new ViewModelActivationInfo());
+            Assert.Equal(new[] { status.HistoryPage, status.ConditionPage, status.SettingPage }, status.Pages);
+            Assert.Same(status.HistoryPage, status.CurrentPage);
             status.ShowPage("Conditions");
             Assert.Same(status.ConditionPage, status.CurrentPage);
             status.ShowPage("History");
@@ -141,6 +144,17 @@ namespace Xsa.Presentation.Host.Tests
             _messages.GetShowErrorsItems(out queue);
             Assert.Empty(queue);
             Assert.Empty(history.History.Value);
+        }
+
+        [Fact]
+        public void A_scpi_error_posted_twice_shows_its_repeat_count_on_the_history_page()
+        {
+            _messages.PostError(-100, "-100,Command error", StatusEntryType.ERROR);
+            _messages.PostError(-100, "-100,Command error", StatusEntryType.ERROR);
+            var status = NewStatusDialog();
+            status.Activate(new ViewModelActivationInfo());
+
+            Assert.Equal(new[] { "2" }, ((StatusHistoryPageViewModel)status.CurrentPage).History.Value.Select(r => r.Repeats));
         }
 
         [Fact]
@@ -224,10 +238,8 @@ namespace Xsa.Presentation.Host.Tests
         }
 
         [Fact]
-        public void Trigger_messages_show_nothing_while_the_display_is_off()
+        public void Trigger_messages_reach_the_pop_up_only_while_the_display_is_on()
         {
-            // Showing and clearing the pop-ups goes through Dispatcher.BeginInvoke(Delegate), which Mono
-            // does not implement; only the display-off path runs here.
             var physics = (PhysicsStatusProvider)InstrumentServiceProvider.GetService<IPhysicsStatusProvider>();
             var trigger = new TriggerMessageViewModel(_host, _host.ViewLocator.CreateChild("TriggerMessages"), _host.ServiceContext);
 
@@ -235,8 +247,14 @@ namespace Xsa.Presentation.Host.Tests
             physics.SourceWaitingForTrigger(true);
             physics.WaitingForTrigger(true);
             Pump(100);
-
             Assert.Empty(Dialogs.Shown);
+
+            // With the display on, the same trigger reaches the pop-up's code, which queues the box
+            // through Dispatcher.BeginInvoke(Delegate); Mono does not implement that, so it stops there.
+            _displayEnable.Value = true;
+            var error = Record.Exception(() => physics.SourceWaitingForTrigger(true));
+            Assert.IsType<NotImplementedException>(error);
+            Assert.Contains("TriggerMessageViewModel.SourceWaitingForTrigger", error.StackTrace);
         }
 
         /// <summary>Adds the pop-up boxes shown, in order, while the dispatcher runs (until <paramref name="count"/> are seen); never more than one at a time.</summary>

@@ -277,7 +277,10 @@ namespace Xsa.Presentation.Host.Tests
 
                 var mode = NewMode();
                 var control = new ViewModelBase(mode.ActiveMeasurement, mode.ActiveMeasurement.ViewLocator.CreateChild("Panel").CreateChild("Span"), _context);
-                File.WriteAllText(Path.Combine(root, "Locators", "SASweptSAHelpIdMap.csv"), control.ViewLocator + ",4711\n");
+                File.WriteAllText(Path.Combine(root, "Locators", "SASweptSAHelpIdMap.csv"), mode.ActiveMeasurement.ViewLocator + ",4700\n" + control.ViewLocator + ",4711\n");
+                // The selector's Help button asks for the active measurement's help.
+                ShowSelector().Help_Click();
+                Assert.Equal("file:///" + Path.Combine(root, "SpecAn", "FlexUI.htm#cshid=4700"), help.ShownUrl);
                 help.ShowHelp(control);
                 Assert.Equal("file:///" + Path.Combine(root, "SpecAn", "FlexUI.htm#cshid=4711"), help.ShownUrl);
 
