@@ -11,17 +11,14 @@ namespace Xsa.Presentation.Host.Tests
     using Agilent.SA.InstInterfaces;
     using FrameworkCore.Lxi;
     using Keysight.SA.Data;
-    using Keysight.XFramework.Common;
     using Keysight.XFramework.Presentation;
-    using Keysight.XFramework.Presentation.Hosts;
     using Xunit;
 
     /// <summary>The System page, the Show pages, the Licensing page and the system view data (issue 3).</summary>
     public class Issue3SystemPagesTests : IDisposable
     {
-        private readonly ServiceContext _context;
+        private readonly UxaSystemDialogViewModel _dialog;
         private readonly SystemViewData _viewData;
-        private readonly SystemDialogViewModel _dialog;
 
         public Issue3SystemPagesTests()
         {
@@ -37,10 +34,8 @@ namespace Xsa.Presentation.Host.Tests
             ShowContent.SystemInfo.Add(Row("Product", "N9040B"));
             ShowContent.HeaderInfo.Add(Row("Host", "host0"));
 
-            // As UxaHostViewModel builds the System dialog; UxaSystemDialogViewModel (issue 6) stands on its framework base here.
-            _context = new TestHost().ServiceContext;
-            _viewData = new SystemViewData(_context);
-            _dialog = new SystemDialogViewModel(_viewData, null, Locator.CreateRoot("System"), _context);
+            _dialog = new TestHost().CreateSystemDialog();
+            _viewData = (SystemViewData)_dialog.ViewData;
         }
 
         public void Dispose()
@@ -51,8 +46,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void System_page_is_named_System_and_switches_to_each_page_it_creates()
         {
-            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
-            _dialog.Activate();
+            var main = TestHost.OpenPage<MainSystemPanelViewModel>(_dialog);
 
             Assert.Equal("System", main.Name.Value);
             Assert.Equal(main, _dialog.CurrentPage);
@@ -82,8 +76,7 @@ namespace Xsa.Presentation.Host.Tests
             AddLicense("PFR", "Precision", "x", false);
             AddLicense("B25", "Bandwidth", "2.0", true);
             AddLicense("EMC", "Emc", "x", false);
-            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
-            _dialog.Activate();
+            var main = TestHost.OpenPage<MainSystemPanelViewModel>(_dialog);
 
             Switch(main, "ShowSystem");
 
@@ -97,9 +90,8 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Licensing_page_rebuilds_the_licence_table_on_each_opening_with_no_blank_row_for_one_group()
         {
-            var page = AddPage((m, p, l, c) => new LicensingPanelViewModel(m, p, l, c), "Licensing");
             AddLicense("B25", "Bandwidth", "1.0", true);
-            _dialog.Activate();
+            var page = TestHost.OpenPage<LicensingPanelViewModel>(_dialog);
 
             Assert.Equal("Licensing", page.Name.Value);
             Assert.Equal(new[] { "B25|Bandwidth|1.0" }, Rows(page, "LicenseTable", "Option", "OptionDescription", "OptionVersion"));
@@ -119,8 +111,7 @@ namespace Xsa.Presentation.Host.Tests
             {
                 Column1 = "RF", Column2 = "N9040-1", Column3 = "SN1", Column4 = "A", Column5 = "B", Column6 = "C", Column7 = "42", Column8 = "m",
             });
-            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
-            _dialog.Activate();
+            var main = TestHost.OpenPage<MainSystemPanelViewModel>(_dialog);
 
             Switch(main, "ShowHardware");
 
@@ -138,8 +129,9 @@ namespace Xsa.Presentation.Host.Tests
             AddSupport("N9063", "2024-06", ShowContent.SwSupportStatusType.STATUS_OK);
             AddSupport("N9077", "2026-01", ShowContent.SwSupportStatusType.STATUS_EXPIRED);
             AddSupport("N9054", "2025-01", ShowContent.SwSupportStatusType.STATUS_OK);
-            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
-            var page = (ViewModelBase)main.ChildViewModels.Single(c => c.GetType().Name == "ShowSwSupportPanelViewModel");
+            var main = TestHost.OpenPage<MainSystemPanelViewModel>(_dialog);
+            Switch(main, "ShowSwSupport");
+            var page = (ViewModelBase)_dialog.CurrentPage;
 
             // The page's Activated (which builds the table) also focuses its WPF view, so Mono cannot run it:
             // the table is built here through the page's own view data.
@@ -156,8 +148,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             ShowContent.LxiInfo.Add(Row("IP", "10.0.0.2"));
             ShowContent.MacAddress = "00:11";
-            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
-            _dialog.Activate();
+            var main = TestHost.OpenPage<MainSystemPanelViewModel>(_dialog);
             Switch(main, "ShowLxi");
             var page = (ViewModelBase)_dialog.CurrentPage;
             var table = (LocalDataTable)page.Values["HardwareHeaderTable"];
@@ -176,8 +167,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Header_polling_rebuilds_the_header_on_a_host_name_change_and_stops_when_turned_off()
         {
-            var main = AddPage((m, p, l, c) => new MainSystemPanelViewModel(m, p, l, c), "System");
-            _dialog.Activate();
+            var main = TestHost.OpenPage<MainSystemPanelViewModel>(_dialog);
             Switch(main, "ShowSystem");
             var page = (ViewModelBase)_dialog.CurrentPage;
             var table = (LocalDataTable)page.Values["HardwareHeaderTable"];
@@ -223,14 +213,6 @@ namespace Xsa.Presentation.Host.Tests
 
             Assert.Equal("ScpiTelnetPortFormat 6023", _viewData["ScpiTelnet"].Label);
             Assert.Equal("ScpiSocketPortFormat 6025", _viewData["ScpiSocket"].Label);
-        }
-
-        /// <summary>A page created as UxaSystemDialogViewModel creates it.</summary>
-        private DialogPageViewModelEx AddPage(Func<IViewDataEx, IViewModel, Locator, ServiceContext, DialogPageViewModelEx> create, string locatorName)
-        {
-            var page = create(_viewData, _dialog, _dialog.ViewLocator.CreateChild(locatorName), _context);
-            _dialog.AddChild(page, true, false);
-            return page;
         }
 
         private static void Switch(ViewModelBase page, string action)
@@ -282,14 +264,6 @@ namespace Xsa.Presentation.Host.Tests
         private static void AddSupport(string feature, string date, ShowContent.SwSupportStatusType status)
         {
             ShowContent.SwSupport.Add(new ShowContent.SwSupportInfo { Feature = feature, Description = feature, VersionDateText = date, SupportStatus = status });
-        }
-
-        private sealed class TestHost : PresentationHostBase
-        {
-            public override IViewModel CreateHostViewModel(ServiceContext serviceContext)
-            {
-                return null;
-            }
         }
     }
 }
