@@ -22,33 +22,36 @@ namespace Xsa.Presentation.Host.Tests
     /// <summary>The Alignments, Service, Diagnostics and Debug pages of the System dialog.</summary>
     public class Issue5PagesTests
     {
-        private readonly ServiceContext _context = ServiceContext.CreateRootContext();
-        private readonly SystemViewData _viewData;
-        private readonly SystemDialogViewModel _dialog;
         private readonly AlignmentService _align;
+        private SystemDialogViewModel _dialog;
 
         public Issue5PagesTests()
         {
             InstrumentCore.RegisterServices();
             _align = (AlignmentService)InstrumentServiceProvider.GetService<IAlignmentService>();
-            _viewData = new SystemViewData(_context);
-            _dialog = new SystemDialogViewModel(_viewData, null, Locator.CreateRoot("Host").CreateChild("System"), _context);
+        }
+
+        /// <summary>The System dialog as the host builds it, built on first use, after what a test sets up for its pages.</summary>
+        private SystemDialogViewModel Dialog
+        {
+            get { return _dialog ?? (_dialog = new TestHost().CreateSystemDialog()); }
         }
 
         private DialogService Dialogs
         {
-            get { return (DialogService)_dialog.DialogService; }
+            get { return (DialogService)Dialog.DialogService; }
         }
 
+        /// <summary>The system data dictionary, which the dialog's SystemViewData reads.</summary>
         private IDataDictionary Data
         {
-            get { return _viewData.Data; }
+            get { return InstrumentServiceProvider.GetService<ISystemDataService>().DataDictionary; }
         }
 
         [Fact]
         public void Alignments_actions_switch_to_their_pages_and_the_page_hides_on_the_modular_family()
         {
-            ViewModelBase alignments = Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments");
+            ViewModelBase alignments = TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog);
             var targets = new Dictionary<string, string>
             {
                 { "AutoAlignAction", "AutoAlignPanelViewModel" }, { "AlignNowAction", "AlignNowPanelViewModel" },
@@ -62,13 +65,13 @@ namespace Xsa.Presentation.Host.Tests
             Assert.False((bool)alignments.Values["HideInModularInstrument"].Value);
 
             LicenseUtil.InstrumentProductFamily = ProductFamilyEnum.N8400;
-            Assert.True((bool)NewPage((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments").Values["HideInModularInstrument"].Value);
+            Assert.True((bool)TestHost.OpenPage<AlignmentsPanelViewModel>(new TestHost().CreateSystemDialog()).Values["HideInModularInstrument"].Value);
         }
 
         [Fact]
         public void Restore_align_defaults_asks_and_presets_the_alignment_settings_only_on_Yes()
         {
-            ViewModelBase alignments = Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments");
+            ViewModelBase alignments = TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog);
             var states = (StateManager)InstrumentServiceProvider.GetService<IStateManager>();
             Data["Auto Align Type"].Value = AutoAlignType.Off;
 
@@ -89,7 +92,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Align_now_actions_start_their_alignments_and_close_the_popups()
         {
-            ViewModelBase alignNow = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AlignNowAction");
+            ViewModelBase alignNow = Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "AlignNowAction");
             Data["External Mixer Ready"].Value = true;
             foreach (string action in new[] { "AlignNowAll", "AlignNowAllButRf", "AlignNowRf", "AlignNowExtMixer" })
             {
@@ -104,7 +107,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Align_now_external_mixer_follows_mixer_ready_and_hides_without_the_licence()
         {
-            var extMixer = (ActionValue)Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AlignNowAction").Values["AlignNowExtMixer"];
+            var extMixer = (ActionValue)Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "AlignNowAction").Values["AlignNowExtMixer"];
             Assert.True(extMixer.IsReadOnly);
             Assert.False(extMixer.IsVisible);
             extMixer.Execute();
@@ -114,7 +117,9 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Empty(_align.Calls);
 
             IoUtils.ExtMixerIsLicensed = true;
-            ViewModelBase alignNow = NewPage((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments").ChildViewModels.OfType<ViewModelBase>().Single(p => p.GetType().Name == "AlignNowPanelViewModel");
+            SystemDialogViewModel licensed = new TestHost().CreateSystemDialog();
+            Press(TestHost.OpenPage<AlignmentsPanelViewModel>(licensed), "AlignNowAction");
+            var alignNow = (ViewModelBase)licensed.CurrentPage;
             Assert.True(alignNow.Values["AlignNowExtMixer"].IsVisible);
             Assert.True(alignNow.Values["AlignNowExtMixerMessage"].IsVisible);
         }
@@ -122,11 +127,10 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Auto_align_lists_types_without_ext_mixer_and_warns_for_alert_modes_without_time()
         {
-            _viewData.AddValue(new EnumParamValue(Data, "Auto Align Type"));
-            ViewModelBase autoAlign = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AutoAlignAction");
+            ViewModelBase autoAlign = Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "AutoAlignAction");
 
             var types = ((IEnumerable<EnumMemberInfo>)autoAlign.Values["AutoAlignTypeList"].Value).Select(m => m.Value);
-            Assert.Equal(Enum.GetValues(typeof(AutoAlignType)).Cast<object>().Where(t => !t.Equals(AutoAlignType.AligningExtMixer)), types);
+            Assert.Equal(new object[] { AutoAlignType.All, AutoAlignType.Full, AutoAlignType.Partial, AutoAlignType.Off, AutoAlignType.On }, types);
 
             autoAlign.Values["Alert Mode"].Value = AlignAlertMode.Week;
             Assert.StartsWith("MsgAlignAlertWarn", Dialogs.Shown.OfType<XMessageBox>().Single().Message);
@@ -144,9 +148,8 @@ namespace Xsa.Presentation.Host.Tests
             ShowContent.HardwareStats.Add(new ShowContent.RowData { Column1 = "Temperature", Column2 = "41 C" });
             ShowContent.HardwareStats.Add(new ShowContent.RowData { Column1 = "Power-on hours", Column2 = "1200" });
 
-            NewPage((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics");
-            ViewModelBase alignStats = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AlignStatsAction");
-            ViewModelBase hardwareStats = Go((ViewModelBase)_dialog.Pages[0], "ShowHardwareStatistics");
+            ViewModelBase alignStats = Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "AlignStatsAction");
+            ViewModelBase hardwareStats = Go(TestHost.OpenPage<DiagnosticsPanelViewModel>(Dialog), "ShowHardwareStatistics");
 
             Assert.Equal(new[] { "Last align", "10:00" }, Rows(alignStats, "AlignStatsTable", "Column1", "Column2"));
             Assert.Equal(new[] { "Temperature", "41 C", "Power-on hours", "1200" }, Rows(hardwareStats, "HardwareStatsTable", "Column1", "Column2"));
@@ -157,7 +160,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             Data["Timebase Calibrated Value"].Value = 100;
             Data["Timebase User Selected Value"].Value = 200;
-            ValueBase current = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "TimebaseDacAction").Values["CurrentDAC"];
+            ValueBase current = Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "TimebaseDacAction").Values["CurrentDAC"];
 
             Assert.Equal(100, current.Value);
             Data["Timebase DAC"].Value = AlignTimebaseMode.User;
@@ -167,7 +170,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Noise_floor_runs_only_on_OK_and_its_completion_stops_ticker_and_progress_once()
         {
-            var advanced = (AdvancedPanelViewModel)Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AdvancedAction");
+            var advanced = (AdvancedPanelViewModel)Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "AdvancedAction");
             var shown = new List<bool>();
             advanced.PropertyChanged += (s, e) => shown.Add(advanced.ShowProgressBar);
 
@@ -190,7 +193,10 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Characterize_preselector_runs_and_closes_the_popups()
         {
-            ViewModelBase advanced = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AdvancedAction");
+            ViewModelBase advanced = Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "AdvancedAction");
+            var box = new XMessageBox();
+            Dialogs.Show(box);
+            Assert.True(Dialogs.IsShowing(box));
             Press(advanced, "CharacterizePreselector");
             Assert.Empty(Dialogs.Shown);
             WaitFor(() => _align.Calls.Contains("CharacterizePreselector"));
@@ -212,8 +218,8 @@ namespace Xsa.Presentation.Host.Tests
         public void Characterize_clock_left_before_the_end_ends_the_session_once()
         {
             ViewModelBase clock = OpenClock();
-            _dialog.SwitchPage(_dialog.Pages[0]);
-            _dialog.Close();
+            Dialog.SwitchPage(Dialog.Pages[0]);
+            Dialog.Close();
 
             Assert.Equal(new[] { "CharacterizeReferenceClock_Initialize", "CharacterizeReferenceClock_End" }, _align.Calls);
             Assert.False(_align.ReferenceClockSessionOpen);
@@ -222,7 +228,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Service_refuses_the_passcode_keeping_its_controls_hidden()
         {
-            var service = Open((m, p, l, c) => new ServicePanelViewModel(m, p, l, c), "Service");
+            var service = TestHost.OpenPage<ServicePanelViewModel>(Dialog);
             service.Values["Passcode"].Value = "secret";
             Press(service, "Login");
 
@@ -234,17 +240,17 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Service_timebase_dac_edit_asks_before_leaving_No_reverts_and_Save_stores_it()
         {
-            ViewModelBase service = Open((m, p, l, c) => new ServicePanelViewModel(m, p, l, c), "Service");
+            ViewModelBase service = TestHost.OpenPage<ServicePanelViewModel>(Dialog);
             service.Values["Timebase Calibrated Temp Value"].Value = 300;
             Press(service, "ShowAlignments");
             Answer(DialogButtons.Yes);
-            Assert.Same(service, _dialog.CurrentPage);
+            Assert.Same(service, Dialog.CurrentPage);
             Press(service, "ShowAlignments");
             Answer(DialogButtons.No);
             Assert.Equal(8192, Data["Timebase Calibrated Temp Value"].Value);
-            Assert.Equal("ServiceAlignPanelViewModel", _dialog.CurrentPage.GetType().Name);
+            Assert.Equal("ServiceAlignPanelViewModel", Dialog.CurrentPage.GetType().Name);
 
-            _dialog.SwitchPage(service);
+            Dialog.SwitchPage(service);
             service.Values["Timebase Calibrated Temp Value"].Value = 400;
             Press(service, "Save");
             Press(service, "ShowAlignments");
@@ -258,7 +264,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             ShowContent.Software.Clear();
             ShowContent.Software.Add(new ShowContent.RowData { Column1 = "SaHost.dll", Column2 = "1.2" });
-            ViewModelBase service = Open((m, p, l, c) => new ServicePanelViewModel(m, p, l, c), "Service");
+            ViewModelBase service = TestHost.OpenPage<ServicePanelViewModel>(Dialog);
             ViewModelBase serviceAlign = Go(service, "ShowAlignments");
             foreach (string action in new[] { "ADC", "LO", "IF", "IFFlatness", "CurrentSystemGain", "LoPhaseNoise" })
             {
@@ -274,7 +280,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Diagnostics_reaches_hardware_statistics_and_debug_and_debug_reaches_its_pages()
         {
-            ViewModelBase diagnostics = Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics");
+            ViewModelBase diagnostics = TestHost.OpenPage<DiagnosticsPanelViewModel>(Dialog);
             Assert.Equal("HardwareStatsPanelViewModel", Go(diagnostics, "ShowHardwareStatistics").GetType().Name);
             ViewModelBase debug = Go(diagnostics, "ShowDebug");
             Assert.Equal("DebugPanelViewModel", debug.GetType().Name);
@@ -304,7 +310,7 @@ namespace Xsa.Presentation.Host.Tests
             ((DataDictionary)Data).Add(new ListParam("Aaa List"));
             ((DataDictionary)Data).Add(new IntArray("Aaa Array", 7));
 
-            ViewModelBase debug = Go(Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics"), "ShowDebug");
+            ViewModelBase debug = Go(TestHost.OpenPage<DiagnosticsPanelViewModel>(Dialog), "ShowDebug");
             string[] measurement = Rows(Go(debug, "MeasurementState"), "DataDictionaryContent", "Key", "Value");
             string[] system = Rows(Go(debug, "SystemState"), "DataDictionaryContent", "Key", "Value");
 
@@ -324,7 +330,7 @@ namespace Xsa.Presentation.Host.Tests
                 ObjectTracker.Track(o);
             }
             MessageLogger.Instance.Clear();
-            ViewModelBase debug = Go(Open((m, p, l, c) => new DiagnosticsPanelViewModel(m, p, l, c), "Diagnostics"), "ShowDebug");
+            ViewModelBase debug = Go(TestHost.OpenPage<DiagnosticsPanelViewModel>(Dialog), "ShowDebug");
             ViewModelBase tracker = Go(debug, "ShowObjectTracker");
             Assert.Equal(10, ((LocalDataTable)tracker.Values["TrackedObjectTable"]).RowCount);
 
@@ -332,34 +338,18 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Contains(MessageLogger.Instance.Entries, e => e.Message.StartsWith("Object tracker") && e.Message.Contains("System.Decimal, "));
         }
 
-        /// <summary>Creates a page as UxaSystemDialogViewModel does, then opens the dialog on it.</summary>
-        private T Open<T>(Func<IViewDataEx, IViewModel, Locator, ServiceContext, T> create, string name) where T : ViewModelBase
-        {
-            T page = NewPage(create, name);
-            _dialog.Activate();
-            _dialog.SwitchPage(page);
-            return page;
-        }
-
-        private T NewPage<T>(Func<IViewDataEx, IViewModel, Locator, ServiceContext, T> create, string name) where T : ViewModelBase
-        {
-            T page = create(_viewData, _dialog, _dialog.ViewLocator.CreateChild(name), _dialog.ServiceContext);
-            _dialog.AddChild(page, true, false);
-            return page;
-        }
-
         /// <summary>Advanced's clock page, opened. Its WPF image step (UpdateElements) cannot run under Mono and is followed through the code.</summary>
         private ViewModelBase OpenClock()
         {
-            ViewModelBase advanced = Go(Open((m, p, l, c) => new AlignmentsPanelViewModel(m, p, l, c), "Alignments"), "AdvancedAction");
+            ViewModelBase advanced = Go(TestHost.OpenPage<AlignmentsPanelViewModel>(Dialog), "AdvancedAction");
             Assert.IsType<MissingMethodException>(Record.Exception(() => Press(advanced, "CharacterizeClock")));
-            return (ViewModelBase)_dialog.CurrentPage;
+            return (ViewModelBase)Dialog.CurrentPage;
         }
 
         private ViewModelBase Go(ViewModelBase page, string action)
         {
             Press(page, action);
-            return (ViewModelBase)_dialog.CurrentPage;
+            return (ViewModelBase)Dialog.CurrentPage;
         }
 
         private static void Press(ViewModelBase page, string action)
