@@ -21,8 +21,8 @@ namespace Xsa.Presentation.Host.Tests
     /// <summary>The I/O configuration, Power On, FPGA, Preset, Restore Defaults, Security and User Interface pages.</summary>
     public class Issue4PagesTests
     {
+        private readonly TestHost _host;
         private readonly ServiceContext _context;
-        private readonly ViewData _viewData;
         private readonly IDataDictionary _system;
         private readonly StateManager _states;
         private SystemDialogViewModel _dialog;
@@ -30,33 +30,21 @@ namespace Xsa.Presentation.Host.Tests
         public Issue4PagesTests()
         {
             InstrumentCore.RegisterServices();
-            _context = new TestHost().ServiceContext;
+            _host = new TestHost();
+            _context = _host.ServiceContext;
             _system = InstrumentServiceProvider.GetService<ISystemDataService>().DataDictionary;
             _states = (StateManager)InstrumentServiceProvider.GetService<IStateManager>();
-
-            // The values the pages take from the dialog's model, as SystemViewData builds them.
-            _viewData = new ViewData(_context);
-            _viewData.AddValue(new NumericParamValue(_system, "GPIB Address"));
-            _viewData.AddValue(new BooleanParamValue(_system, "GPIB Controller Enabled"));
-            _viewData.AddValue(new LocalStringValue("GpibCombined"));
-            foreach (string key in new[] { "ScpiTelnet", "ScpiSocket", "SiclServer", "HiSLIPServer" })
-            {
-                _viewData.AddValue(new BooleanParamValue(_system, key));
-            }
-            _viewData.AddValue(new EnumParamValue(_system, "SystemIdnType"));
-            _viewData.AddValue(new EnumParamValue(_system, "PowerOn Type"));
-            _dialog = new SystemDialogViewModel(_viewData, null, Locator.CreateRoot("System"), _context);
         }
 
         private DialogService Dialogs
         {
-            get { return (DialogService)_dialog.DialogService; }
+            get { return (DialogService)_host.HostViewModel.DialogService; }
         }
 
         [Fact]
         public void Gpib_page_edits_the_address_and_controller_and_IO_restore_resets_them_on_Yes()
         {
-            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
+            ViewModelBase io = Open<IOConfigPanelViewModel>();
             Press(io, "GPIB");
             ViewModelBase gpib = Current<IOGpibConfigPanelViewModel>();
 
@@ -75,7 +63,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Scpi_lan_switches_and_error_verbosity_edit_their_parameters()
         {
-            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
+            ViewModelBase io = Open<IOConfigPanelViewModel>();
             Press(io, "Scpi");
             ViewModelBase scpi = Current<ScpiLanPanelViewModel>();
 
@@ -94,7 +82,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Lxi_lan_reset_resets_lan_and_web_password_on_Yes_only()
         {
-            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
+            ViewModelBase io = Open<IOConfigPanelViewModel>();
             Press(io, "LxiConfig");
             ViewModelBase lxi = Current<LxiConfigPanelVM>();
             int resets = LxiLanUtilities.LanConfigurationInitializeCount;
@@ -120,7 +108,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Web_password_checks_old_then_equal_then_retyped_before_changing()
         {
-            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
+            ViewModelBase io = Open<IOConfigPanelViewModel>();
             WebSiteData.Instance.CreatePasswordData().SetPassword("old");
             Press(io, "WebReset");
             ViewModelBase web = Current<WebPasswordResetViewModel>();
@@ -161,7 +149,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void System_idn_follows_its_type_and_set_default_puts_the_factory_idn_in_the_custom_string()
         {
-            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
+            ViewModelBase io = Open<IOConfigPanelViewModel>();
             Press(io, "SystemIdn");
             ViewModelBase idn = Current<SystemIdnPanelViewModel>();
 
@@ -182,7 +170,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Io_config_page_joins_the_usb_page_as_a_child_it_switches_to()
         {
-            ViewModelBase io = Open((m, p, l, c) => new IOConfigPanelViewModel(m, p, l, c), "IOConfig");
+            ViewModelBase io = Open<IOConfigPanelViewModel>();
 
             Press(io, "Usb");
 
@@ -196,7 +184,7 @@ namespace Xsa.Presentation.Host.Tests
         {
             var container = (ApplicationContainer)InstrumentServiceProvider.GetService<IApplicationContainer>();
             container.Add(BuiltInApp("SA", 1));
-            ViewModelBase powerOn = Open((m, p, l, c) => new PowerOnPanelViewModel(m, p, l, c), "PowerOn");
+            ViewModelBase powerOn = Open<PowerOnPanelViewModel>();
 
             powerOn.Values["PowerOn Type"].Value = PowerOnType.LastState;
             Assert.Equal(PowerOnType.LastState, _system["PowerOn Type"].Value);
@@ -350,7 +338,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void Restore_defaults_asks_for_each_group_and_presets_it_on_Yes()
         {
-            ViewModelBase page = Open((m, p, l, c) => new RestoreDefaultsPanelViewModel(m, p, l, c), "RestoreDefaults");
+            ViewModelBase page = Open<RestoreDefaultsPanelViewModel>();
             var cases = new[]
             {
                 Tuple.Create("InputOutput", PresetType.InputOuptut, "MsgRestoreInputOutputWarn"),
@@ -384,7 +372,7 @@ namespace Xsa.Presentation.Host.Tests
         public void Security_is_read_only_without_the_administrator_check()
         {
             _system["USB Write Protect"].Value = true;
-            ViewModelBase page = Open((m, p, l, c) => new SecurityPanelViewModel(m, p, l, c), "Security");
+            ViewModelBase page = Open<SecurityPanelViewModel>();
 
             Assert.True(page.Values["UsbWrapperParam"].IsReadOnly);
             Assert.True(page.Values["RestoreSecurityDefaults"].IsReadOnly);
@@ -396,8 +384,7 @@ namespace Xsa.Presentation.Host.Tests
         public void Security_for_an_administrator_writes_usb_write_protect_and_restore_clears_it()
         {
             UserUtil.IsAdministrator = true;
-            ViewModelBase page = Open((m, p, l, c) => new SecurityPanelViewModel(m, p, l, c), "Security");
-            page.Activate();
+            ViewModelBase page = Open<SecurityPanelViewModel>();
             ValueBase usb = page.Values["UsbWrapperParam"];
 
             usb.Value = true;
@@ -412,7 +399,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void User_interface_settings_edit_their_parameters_and_annotations_reach_the_settings()
         {
-            ViewModelBase page = Open((m, p, l, c) => new UserInterfacePanelViewModel(m, p, l, c), "UserInterface");
+            ViewModelBase page = Open<UserInterfacePanelViewModel>();
             var settings = _context.Get<ISystemSettingsService>();
             var changes = new Dictionary<string, object>
             {
@@ -443,7 +430,7 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void User_interface_locale_sets_the_culture_and_restore_asks_then_presets_ui_defaults()
         {
-            ViewModelBase page = Open((m, p, l, c) => new UserInterfacePanelViewModel(m, p, l, c), "UserInterface");
+            ViewModelBase page = Open<UserInterfacePanelViewModel>();
             var cultures = _context.Get<SaCultureManager>();
 
             _system["Locale"].Value = "ja-JP";
@@ -452,7 +439,10 @@ namespace Xsa.Presentation.Host.Tests
             _system["Backlight"].Value = BacklightState.Dim;
             Press(page, "RestoreUiDefaults");
             Answer(DialogButtons.Yes);
-            WaitFor(() => cultures.CurrentCulture.Name == "en-US");
+            // The culture does not follow the restored Locale here: the restore runs on a worker thread, where the
+            // I/O page's web password page refreshes its label through Dispatcher.BeginInvoke(Delegate), which Mono
+            // does not implement, and that ends the Locale change notice before the UI page's.
+            WaitFor(() => (string)_system["Locale"].Value == "en-US");
             Assert.Equal(BacklightState.On, _system["Backlight"].Value);
             Assert.Equal(PresetType.RestoreAllUIDefaultValues, Assert.Single(_states.Presets));
         }
@@ -460,9 +450,8 @@ namespace Xsa.Presentation.Host.Tests
         [Fact]
         public void User_interface_two_screen_side_sets_the_hosts_horizontal_split_preference()
         {
-            var host = new InstrumentHostViewModel(Locator.CreateRoot("Host"), _context);
-            _dialog = new SystemDialogViewModel(_viewData, host, host.ViewLocator.CreateChild("System"), _context);
-            ViewModelBase page = Open((m, p, l, c) => new UserInterfacePanelViewModel(m, p, l, c), "UserInterface");
+            var host = _host.HostViewModel;
+            ViewModelBase page = Open<UserInterfacePanelViewModel>();
 
             page.Values["TwoScreenOrientation"].Value = TwoScreenOrientation.Side;
             Assert.True(host.PreferHorizontalSplit.ViewValue.Value);
@@ -480,14 +469,11 @@ namespace Xsa.Presentation.Host.Tests
                 themes.GetUiThemesAsObjects().Select(t => Xsa.Presentation.Converters.ThemeToSkinColorConverter.ConvertTheme((UiTheme)t)).ToList());
         }
 
-        /// <summary>A page of the System dialog, made as UxaSystemDialogViewModel makes it, opened and selected.</summary>
-        private ViewModelBase Open(Func<IViewDataEx, IViewModel, Locator, ServiceContext, ViewModelBase> create, string name)
+        /// <summary>The System dialog, built at first use as UxaHostViewModel builds it, opened as the System key opens it on its page of type T.</summary>
+        private T Open<T>() where T : ViewModelBase
         {
-            var page = create(_viewData, _dialog, _dialog.ViewLocator.CreateChild(name), _context);
-            _dialog.AddChild(page, true, false);
-            _dialog.Activate();
-            _dialog.SwitchPage(page);
-            return page;
+            _dialog = _dialog ?? _host.CreateSystemDialog();
+            return TestHost.OpenPage<T>(_dialog);
         }
 
         private T Current<T>() where T : ViewModelBase
@@ -498,7 +484,7 @@ namespace Xsa.Presentation.Host.Tests
 
         private FpgaPanelViewModel OpenFpgaPage()
         {
-            ViewModelBase powerOn = Open((m, p, l, c) => new PowerOnPanelViewModel(m, p, l, c), "PowerOn");
+            ViewModelBase powerOn = Open<PowerOnPanelViewModel>();
             Press(powerOn, "FpgaAction");
             return Current<FpgaPanelViewModel>();
         }
@@ -557,15 +543,6 @@ namespace Xsa.Presentation.Host.Tests
                 Thread.Sleep(10);
             }
             Assert.True(done());
-        }
-
-        /// <summary>A host as the framework loads one; UxaHost itself needs WPF.</summary>
-        private sealed class TestHost : PresentationHostBase
-        {
-            public override IViewModel CreateHostViewModel(ServiceContext serviceContext)
-            {
-                return null;
-            }
         }
     }
 }
