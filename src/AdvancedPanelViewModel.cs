@@ -157,9 +157,9 @@ namespace Xsa.Presentation.Host
 
         private void noiseFloorTimeElapsed(object sender, ElapsedEventArgs e)
         {
-            // The check allows one more step at 100, so the value can reach 101. This handler runs
-            // on a thread-pool timer thread, not the UI thread.
-            if (Convert.ToInt32(Values[noiseFloorProgressValue].Value) <= 100)
+            // The value stops at 100, the end of the progress range. This handler runs on a
+            // thread-pool timer thread, not the UI thread.
+            if (Convert.ToInt32(Values[noiseFloorProgressValue].Value) < 100)
             {
                 Values[noiseFloorProgressValue].Value = Convert.ToInt32(Values[noiseFloorProgressValue].Value) + 1;
             }

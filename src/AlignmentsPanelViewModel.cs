@@ -173,6 +173,9 @@ namespace Xsa.Presentation.Host
         /// </summary>
         private void BackupToolExited(object sender, EventArgs e)
         {
+            var backupRestoreWizardProcess = (Process)sender;
+            backupRestoreWizardProcess.Exited -= BackupToolExited;
+            backupRestoreWizardProcess.Dispose();
             var lifecycle = InstrumentServiceProvider.GetService<IHostLifeCycle>();
             // Once the host is shutting down the button is not rearmed, so a later press shows the
             // closing message instead.

@@ -143,15 +143,27 @@ namespace Xsa.Presentation.Host
         /// <summary>
         /// The alignment call can block, so it runs off the UI thread. _charClockNeeded flips to
         /// false only after the call returns, and only then does the view move to the disconnect
-        /// step.
+        /// step. A press while the call runs starts no second one.
         /// </summary>
         private void RunCharClockPrimary()
         {
+            if (_charClockRunning)
+            {
+                return;
+            }
+            _charClockRunning = true;
             Action action = () =>
             {
-                _alignmentService.CharacterizeClockReferenceAlignment(null);
-                _charClockNeeded = false;
-                UpdateElements();
+                try
+                {
+                    _alignmentService.CharacterizeClockReferenceAlignment(null);
+                    _charClockNeeded = false;
+                    UpdateElements();
+                }
+                finally
+                {
+                    _charClockRunning = false;
+                }
             };
             Task.Factory.StartNew(action);
         }
@@ -187,6 +199,7 @@ namespace Xsa.Presentation.Host
 
         private bool _charClockNeeded;
         private bool _charClockEndCalled;
+        private volatile bool _charClockRunning;
         #endregion
         #region Private attributes
         private IAlignmentService _alignmentService;

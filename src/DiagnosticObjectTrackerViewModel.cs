@@ -40,7 +40,7 @@ namespace Xsa.Presentation.Host
             { GetFunction = (i) => _objectInfo[i].Type.Name });
 
             objectTrackerTable.AddColumn(new TableResultColumn("Alive")
-            { GetFunction = (i) => _objectInfo[i].InstancesDisposed });
+            { GetFunction = (i) => _objectInfo[i].InstancesCreated - _objectInfo[i].InstancesDisposed - _objectInfo[i].InstancesDestroyed });
 
             objectTrackerTable.AddColumn(new TableResultColumn("Created")
             { GetFunction = (i) => _objectInfo[i].InstancesCreated });

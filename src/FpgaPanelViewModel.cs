@@ -328,6 +328,7 @@ namespace Xsa.Presentation.Host
 
             this._fpgaPreferenceHelp.Value = this.GetChoicesHelpText();
             this._wrongFpgaMessage.Value = this.GetFpgaUnlicensedLoaded();
+            this._currentlyLoadedFpga.Value = this.GetCurrentlyLoadedText();
 
             this._fpgaPrefValue.NotifyChange();
         }

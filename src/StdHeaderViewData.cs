@@ -29,6 +29,11 @@ namespace Xsa.Presentation.Host
         /// 0 means stopped, 1 means polling requested, 2 means the polling loop is running.
         /// </summary>
         private int _pollingForMdnsChanges = 0;
+
+        /// <summary>
+        /// True once BuildSupportHeader built the header, so polling rebuilds that header.
+        /// </summary>
+        private bool _supportHeader = false;
         #endregion Properties
 
         #region Constructor
@@ -59,6 +64,7 @@ namespace Xsa.Presentation.Host
                 content = new Agilent.Sa.SystemApplication.ShowContent();
             }
             _data.Clear();
+            _supportHeader = false;
 
             Agilent.Sa.SystemApplication.ShowContent.ContentData item = content.CreateStandardHeader(_onlySysInfo);
             _data.AddRange(item.ToList());
@@ -79,6 +85,7 @@ namespace Xsa.Presentation.Host
             }
             
             _data.Clear();
+            _supportHeader = true;
 
             Agilent.Sa.SystemApplication.ShowContent.ContentData item = content.CreateSwSupportHeader();
             _data.AddRange(item.ToList());
@@ -192,9 +199,12 @@ namespace Xsa.Presentation.Host
 
                         if (headerNeedsUpdate)
                         {
-                            // BuildHeader is called from this background thread; FireDataChanged
-                            // passes the view reset to the dispatcher.
-                            BuildHeader();
+                            // The header shown is built again from this background thread;
+                            // FireDataChanged passes the view reset to the dispatcher.
+                            if (_supportHeader)
+                                BuildSupportHeader();
+                            else
+                                BuildHeader();
                         }
                     }
                 }

@@ -69,8 +69,8 @@ namespace Xsa.Presentation.Host
 			// The IDN type value must be added before the computed value below, which looks it up
 			// in Values.
 			AddValue(ViewData["SystemIdnType"]);
-			// Maps the local name CustomIDN to the key string of the stored custom IDN setting.
-			var nameToIdDic = new Dictionary<string, string> { { CustomIdnName, "SystemDataKeys.CustomIdn"} };
+			// Maps the local name CustomIDN to the key of the stored custom IDN setting.
+			var nameToIdDic = new Dictionary<string, string> { { CustomIdnName, SystemDataKeys.CustomIdn} };
 			StringParamValue value1 = new StringParamValue(Data, CustomIdnName, nameToIdDic);
 			value1.LabelFunc = SoftpanelResources.Methods.UserIdn;
 

@@ -23,7 +23,7 @@ namespace Xsa.Presentation.Host.Tests
         public Issue3SystemPagesTests()
         {
             InstrumentCore.RegisterServices();
-            foreach (var list in new[] { ShowContent.SystemInfo, ShowContent.HeaderInfo, ShowContent.LxiInfo, ShowContent.Hardware })
+            foreach (var list in new[] { ShowContent.SystemInfo, ShowContent.HeaderInfo, ShowContent.LxiInfo, ShowContent.Hardware, ShowContent.SwSupportHeaderInfo })
             {
                 list.Clear();
             }
@@ -141,6 +141,22 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Equal(
                 new[] { "N9077|2026-01|STATUS_EXPIRED", "N9063|2024-06|STATUS_OK", "N9054|2025-01|STATUS_OK", "N9068|2025-01|STATUS_OK" },
                 Rows(page, "SoftwareSupportTable", "SwLicense", "SwSupportExpDate", "SwSupportStatus"));
+        }
+
+        [Fact]
+        public void Header_polling_rebuilds_the_software_support_header_it_showed()
+        {
+            var main = TestHost.OpenPage<MainSystemPanelViewModel>(_dialog);
+            Switch(main, "ShowSwSupport");
+            var page = (ViewModelBase)_dialog.CurrentPage;
+            // Built through the page's own view data, as its Activated (which Mono cannot run) builds it.
+            var header = (StdHeaderViewData)page.GetType().GetField("_stdHeaderViewData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+            header.BuildSupportHeader();
+
+            ShowContent.SwSupportHeaderInfo.Add(Row("Support", "2027-01"));
+            ChangeHostNameUntil(() => Rows(page, "HardwareHeaderTable", "Column1", "Column2").Length == 2, 10000);
+            header.PollMdnsStatus = false;
+            Assert.Equal(new[] { "Product|N9040B", "Support|2027-01" }, Rows(page, "HardwareHeaderTable", "Column1", "Column2"));
         }
 
         [Fact]

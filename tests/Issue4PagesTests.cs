@@ -156,7 +156,7 @@ namespace Xsa.Presentation.Host.Tests
             _system["SystemIdnType"].Value = IdnResponseType.Custom;
             idn.Values["CustomIDN"].Value = "ACME,X1";
             Assert.Equal("ACME,X1", idn.Values["CurrentIDN"].Value);
-            Assert.Equal("ACME,X1", _system["SystemDataKeys.CustomIdn"].Value);
+            Assert.Equal("ACME,X1", _system[SystemDataKeys.CustomIdn].Value);
 
             _system["SystemIdnType"].Value = IdnResponseType.KeysightTechnologies;
             Assert.Equal(CustomIdentificationHelper.AgilentIdn, idn.Values["CurrentIDN"].Value);
@@ -164,7 +164,7 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Equal(CustomIdentificationHelper.FactoryIdn, idn.Values["CurrentIDN"].Value);
 
             Press(idn, "SetDefaultUserIdn");
-            Assert.Equal(CustomIdentificationHelper.FactoryIdn, _system["SystemDataKeys.CustomIdn"].Value);
+            Assert.Equal(CustomIdentificationHelper.FactoryIdn, _system[SystemDataKeys.CustomIdn].Value);
         }
 
         [Fact]

@@ -206,7 +206,13 @@ namespace Xsa.Presentation.Host.Tests
         public void Characterize_clock_Next_runs_both_steps_in_order_and_the_end_step_runs_once()
         {
             ViewModelBase clock = OpenClock();
+            // The characterization is held while Next is pressed again: that press starts no second one.
+            var running = new ManualResetEventSlim();
+            _align.AlignmentActivityCompleted += (s, e) => running.Wait(5000);
             Press(clock, "Next");
+            WaitFor(() => _align.Calls.Contains("CharacterizeClockReferenceAlignment"));
+            Press(clock, "Next");
+            running.Set();
             WaitFor(() => !(bool)clock.GetType().GetField("_charClockNeeded", Private).GetValue(clock));
             Press(clock, "Next");
 
@@ -329,10 +335,19 @@ namespace Xsa.Presentation.Host.Tests
             {
                 ObjectTracker.Track(o);
             }
+            var kept = new[] { new AaTracked(), new AaTracked(), new AaTracked() };
+            foreach (AaTracked o in kept)
+            {
+                ObjectTracker.Track(o);
+            }
+            ObjectTracker.Disposed(kept[0]);
             MessageLogger.Instance.Clear();
             ViewModelBase debug = Go(TestHost.OpenPage<DiagnosticsPanelViewModel>(Dialog), "ShowDebug");
             ViewModelBase tracker = Go(debug, "ShowObjectTracker");
             Assert.Equal(10, ((LocalDataTable)tracker.Values["TrackedObjectTable"]).RowCount);
+            string[] cells = Rows(tracker, "TrackedObjectTable", "ObjectType", "Alive", "Created", "Orphaned");
+            Assert.Equal(new[] { "AaTracked", "2", "3", "0" }, cells.Skip(Array.IndexOf(cells, "AaTracked")).Take(4));
+            GC.KeepAlive(kept);
 
             Press(debug, "Dump");
             Assert.Contains(MessageLogger.Instance.Entries, e => e.Message.StartsWith("Object tracker") && e.Message.Contains("System.Decimal, "));
@@ -395,6 +410,10 @@ namespace Xsa.Presentation.Host.Tests
             public INumericParameter this[int index] { get { return _items[index]; } }
 
             object IParameterArray.this[int index] { get { return _items[index]; } }
+        }
+
+        private sealed class AaTracked
+        {
         }
 
         private sealed class ListParam : StringParameter, IListParameter

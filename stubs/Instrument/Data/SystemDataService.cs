@@ -13,6 +13,12 @@ namespace Agilent.SA.InstInterfaces
         IParameter this[string key] { get; }
     }
 
+    // The keys of the system parameters that callers name through a constant.
+    public static class SystemDataKeys
+    {
+        public const string CustomIdn = "CustomIdn";
+    }
+
     // Holds the system data dictionary, seeded with the system parameters (and their defaults) that the host reads.
     public class SystemDataService : ISystemDataService, IDataContainer
     {
@@ -37,7 +43,7 @@ namespace Agilent.SA.InstInterfaces
             Add(new BooleanParameter("Error Verbosity", false));
             Add(new BooleanParameter("AutoDeviceClearOnDisconnect", false));
             Add(new EnumParameter<IdnResponseType>("SystemIdnType", IdnResponseType.Factory));
-            Add(new StringParameter("SystemDataKeys.CustomIdn", string.Empty));
+            Add(new StringParameter(SystemDataKeys.CustomIdn, string.Empty));
 
             // Power on
             Add(new EnumParameter<PowerOnType>("PowerOn Type", PowerOnType.Preset));
