@@ -55,12 +55,12 @@ namespace Xsa.Presentation.Host
 				}
 
 				// The interval is changed on the dispatcher thread, as the DispatcherTimer
-				// requires; _delay is updated there too, so an equal value set again before it
-				// runs is not skipped.
+				// requires; _delay is updated at once, so a value set back before that runs is
+				// not skipped.
+				_delay = value;
 				_dispatcher.BeginInvoke(new Action(() =>
 				   {
 					   _delayTimer.Interval = new TimeSpan(0, 0, 0, 0, (value * 1000));
-					   _delay = value;
 				   }));
 			}
 		}
@@ -90,7 +90,7 @@ namespace Xsa.Presentation.Host
 		{
 			get
 			{
-				return PopArmed;
+				return PopArmed || _wasPopupShown;
 			}
 		}
 

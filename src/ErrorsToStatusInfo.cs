@@ -280,9 +280,9 @@ namespace Xsa.Presentation.Host
             if (index != -1)
                 {
                 int indexEnd = msg.IndexOf(";"); // find first semicolon
-                if (indexEnd != -1)              // remove <short description>
+                if (indexEnd != -1)              // remove -DETECTED and <long description>
                     {
-                    retMsg = msg.Remove(index, (indexEnd - index));
+                    retMsg = msg.Substring(0, msg.LastIndexOf("-", indexEnd)).Trim();
                     }
                 else
                     {      // might have been truncated.

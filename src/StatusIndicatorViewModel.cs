@@ -529,19 +529,24 @@ namespace Xsa.Presentation.Host
                     _messageQueueCheckInProcess = true;
                     _multiMsgTimer.IsEnabled = false;
                 }
-                if (_messageQueue.Count > 0)
+                StatusMessageInfo item = null;
+                int queueCount = 0;
+                // A MinValue dequeue time means none since start or since a clear, reported as
+                // zero seconds.
+                TimeSpan timeFromLastMessage = _timeLastMessageDequeue == DateTime.MinValue ? TimeSpan.Zero : DateTime.Now - _timeLastMessageDequeue;
+                // The queue is checked under the same lock as the dequeue, so a clear on another
+                // thread cannot empty it in between.
+                lock (_messageStateLock)
                 {
-                    StatusMessageInfo item;
-                    int queueCount = 0;
-                    // A MinValue dequeue time means none since start or since a clear, reported as
-                    // zero seconds.
-                    TimeSpan timeFromLastMessage = _timeLastMessageDequeue == DateTime.MinValue ? TimeSpan.Zero : DateTime.Now - _timeLastMessageDequeue;
-                    lock (_messageStateLock)
+                    if (_messageQueue.Count > 0)
                     {
                         item = _messageQueue.Dequeue(); // Retrieve messages until the queue is empty
                         _timeLastMessageDequeue = DateTime.Now; // Update time of last message.
                         queueCount = _messageQueue.Count;
                     }
+                }
+                if (item != null)
+                {
                     if (DebugSwitch.TraceInfo)
                     {
                         StatusDebugUtil.ReportValues("message queue count", queueCount.ToString(), "sec since last dequeue", timeFromLastMessage.TotalSeconds.ToString("#0.00"), "dequeued", item.ToString(), "CheckMessageQueue()", this.GetType().Name);

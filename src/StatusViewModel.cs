@@ -254,9 +254,8 @@ namespace Xsa.Presentation.Host
                 case MessageBoxStyle.Warning:
                     Icon = MessageBoxIcon.Exclamation;
                     break;
-                // Error style is given the Information icon, not Exclamation.
                 case MessageBoxStyle.Error:
-                    Icon = MessageBoxIcon.Information;
+                    Icon = MessageBoxIcon.Error;
                     break;
                 case MessageBoxStyle.Fatal:
                     Icon = MessageBoxIcon.Critical;

@@ -78,10 +78,10 @@ namespace Xsa.Presentation.Host {
             // To disable trigger message if for security or performance reason we don't want to show it anymore
             IDataDictionary dataDictionary = InstrumentServiceProvider.GetService<ISystemDataService>().DataDictionary;
             _displayEnable = dataDictionary.SafeGet<IBooleanParameter>("DisplayEnable");
-            // Handlers are attached right away, whatever DisplayEnable currently holds; later
-            // toggles connect or disconnect them.
+            // Handlers are attached only while DisplayEnable is on; later toggles connect or
+            // disconnect them.
             _displayEnable.AfterValueChanged += OnDisplayEnableToggled;
-            ConnectEvents();
+            OnDisplayEnableToggled(this, EventArgs.Empty);
         }
 
         private void OnDisplayEnableToggled(object sender, EventArgs e) {
@@ -188,8 +188,9 @@ namespace Xsa.Presentation.Host {
         /// </summary>
         /// <param name="isDisposing"></param>
         protected override void Dispose(bool isDisposing) {
-            // Handlers are removed first so the provider no longer calls into this object after
-            // disposal.
+            // Handlers are removed first so the provider and the parameter no longer call into
+            // this object after disposal.
+            _displayEnable.AfterValueChanged -= OnDisplayEnableToggled;
             DisconnectEvents();
 
             base.Dispose(isDisposing);

@@ -53,7 +53,7 @@ namespace Xsa.Presentation.Host.Tests
 
             Assert.Equal(new[] { "205", "204", "203", "202", "201" }, rows.Select(r => r.ID));
             Assert.Equal(new[] { StatusType.Error_Cleared, StatusType.Warning, StatusType.Info, StatusType.Error_Cleared, StatusType.Error }, rows.Select(r => r.Type).ToArray());
-            Assert.Equal(new[] { "Status 205", "Status 204", "Event 203", "Error 202 ;long text", "Error 201 ;long text" }, rows.Select(r => r.Message));
+            Assert.Equal(new[] { "Status 205", "Status 204", "Event 203", "Error 202 - Over", "Error 201 - Over" }, rows.Select(r => r.Message));
             Assert.Equal("2026/12/13", rows[3].Date);
             Assert.Equal("10:00:01 AM", rows[3].Time);
             Assert.Equal("3", rows[2].Repeats);
@@ -167,6 +167,7 @@ namespace Xsa.Presentation.Host.Tests
             Assert.Equal("XStatusMessageBox", first.GetType().Name);
             Assert.Equal("Error 40 - first", first.Message);
             Assert.Equal(MessageBoxStyle.Error, first.Style);
+            Assert.Equal(MessageBoxIcon.Error, first.Icon);
 
             _messages.PostError(40, "Error 40 - first", StatusEntryType.ERROR);
             _messages.PostError(41, "Status 41 - next", StatusEntryType.STATUS);
@@ -241,9 +242,9 @@ namespace Xsa.Presentation.Host.Tests
         public void Trigger_messages_reach_the_pop_up_only_while_the_display_is_on()
         {
             var physics = (PhysicsStatusProvider)InstrumentServiceProvider.GetService<IPhysicsStatusProvider>();
-            var trigger = new TriggerMessageViewModel(_host, _host.ViewLocator.CreateChild("TriggerMessages"), _host.ServiceContext);
-
+            // The display is off when the trigger messages are set up.
             _displayEnable.Value = false;
+            var trigger = new TriggerMessageViewModel(_host, _host.ViewLocator.CreateChild("TriggerMessages"), _host.ServiceContext);
             physics.SourceWaitingForTrigger(true);
             physics.WaitingForTrigger(true);
             Pump(100);
@@ -255,6 +256,8 @@ namespace Xsa.Presentation.Host.Tests
             var error = Record.Exception(() => physics.SourceWaitingForTrigger(true));
             Assert.IsType<NotImplementedException>(error);
             Assert.Contains("TriggerMessageViewModel.SourceWaitingForTrigger", error.StackTrace);
+            _displayEnable.Value = false;
+            physics.SourceWaitingForTrigger(true);
         }
 
         /// <summary>Adds the pop-up boxes shown, in order, while the dispatcher runs (until <paramref name="count"/> are seen); never more than one at a time.</summary>
