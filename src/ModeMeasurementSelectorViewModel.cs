@@ -240,7 +240,7 @@ namespace Xsa.Presentation.Host
                 // OnChange is detached while the old name is restored, so the restore does not
                 // call SetDisplayName again.
                 _activeScreenName.OnChange = null;
-                _activeScreenName.Value = _vvm.ActiveView.Name;
+                _activeScreenName.Value = string.IsNullOrEmpty(_vvm.ActiveView.CustomName) ? _vvm.ActiveView.Name : _vvm.ActiveView.CustomName;
                 _activeScreenName.OnChange = SetDisplayName;
                 return;
             }
@@ -365,7 +365,11 @@ namespace Xsa.Presentation.Host
                 }
 
                 // check if order occurs correctly
-                _licensedApps.OrderBy(o => o.Order);
+                var ordered = _licensedApps.OrderBy(o => o.Order).ToList();
+                for (int i = 0; i < ordered.Count; i++)
+                {
+                    _licensedApps.Move(_licensedApps.IndexOf(ordered[i]), i);
+                }
             }
         }
 
@@ -525,12 +529,12 @@ namespace Xsa.Presentation.Host
                     // retain this behavior
                     IApplication app = _appContainer.CurrentApplication as IApplication;
 
-                    // This getter dereferences _selectedApplication, so it throws when both the
-                    // field and _selectedMeasurement are null.
+                    // With no application selected (UpdateContent returns early while the local VSA
+                    // measurement runs) there is no measurement either.
                     if (app != null && app.ApplicationInfo == _selectedApplication)
                         return app.CurrentMeasurement.MeasurementInfo;
                     else
-                        return _selectedApplication.ActiveMeasurement;
+                        return _selectedApplication != null ? _selectedApplication.ActiveMeasurement : null;
                 }
                 else
                 {

@@ -19,6 +19,7 @@ namespace Xsa.Presentation.Host
     {
         private System.Action _presetAction;
         private string _stateFile;
+        private string _tempFile;
         private IApplication _application;
         private IMeasurement _redoMeasurement;
 
@@ -31,8 +32,9 @@ namespace Xsa.Presentation.Host
             if (LicenseUtil.IsDiskAccessAllowed)
             {
                 // Example: a temp name like "tmp5A3.tmp" becomes "tmp5A3.state". The empty .tmp
-                // file that GetTempFileName created stays on disk.
-                _stateFile = Path.GetTempFileName().Replace(".tmp", ".state");
+                // file that GetTempFileName created keeps the name taken until Dispose deletes both.
+                _tempFile = Path.GetTempFileName();
+                _stateFile = _tempFile.Replace(".tmp", ".state");
                 app.SaveState((int)StateSource.All, _stateFile, FileType.StateDataOnly);
             }
         }
@@ -79,6 +81,7 @@ namespace Xsa.Presentation.Host
                     // The state file is deleted only when the item is disposed, so it stays on
                     // disk while the item is still in the undo history.
                     File.Delete(_stateFile);
+                    File.Delete(_tempFile);
                 }
             }
 

@@ -861,9 +861,15 @@ namespace Xsa.Presentation.Host
 
             base.UserRequestChangeActiveMode(modeViewModel);
             // The base call may already have made this the active mode; in that case there is no
-            // view switch to perform.
+            // view switch to perform, and the paused sequencer is resumed.
             if (ActiveMode == modeViewModel)
+            {
+                if (_sequencerState)
+                {
+                    _sequencer.Resume();
+                }
                 return;
+            }
 
 
             if (ActiveMode != null && !_sequencerState)
@@ -1058,7 +1064,7 @@ namespace Xsa.Presentation.Host
             {
                 return;
             }
-            IViewInfo activeViewInfo = selectedAppInfo.ActiveMeasurement.ActiveViewInfo;
+            IViewInfo activeViewInfo = selectedAppInfo.ActiveMeasurement != null ? selectedAppInfo.ActiveMeasurement.ActiveViewInfo : null;
             _modeMeasLoadingFlags_ModeAndMeasBothChanging = false;
             Task.Factory.StartNew(() =>
             {
@@ -1405,6 +1411,7 @@ namespace Xsa.Presentation.Host
             if (isDisposing)
             {
                 UnSubscribe();
+                Application.Current.DispatcherUnhandledException -= DispatcherUnhandledExceptionCatcher;
                 if (LicenseUtil.IsDiskAccessAllowed)
                 {
                     _userMenuController.Save();
@@ -2404,9 +2411,14 @@ namespace Xsa.Presentation.Host
                 captureService.CaptureSkin = captureSkin;
                 captureService.CurrentSkin = currentSkin;
 
-                captureService.CaptureScreen();
-
-                captureService.CaptureSkin = origCaptureSkin;
+                try
+                {
+                    captureService.CaptureScreen();
+                }
+                finally
+                {
+                    captureService.CaptureSkin = origCaptureSkin;
+                }
 
                 bitmapFrame = captureService.CapturedBitmap;
             }

@@ -77,6 +77,17 @@ namespace Xsa.Presentation.Host.Tests
         }
 
         [Fact]
+        public void Selector_opened_while_the_local_VSA_measurement_runs_selects_nothing()
+        {
+            _container.Add(App("89601 VSA", 3, new MeasurementInfo("LOC")));
+            _container.LoadApplication("89601 VSA", "LOC");
+
+            var selector = ShowSelector();
+
+            Assert.Null(selector.SelectedMeasurement);
+        }
+
+        [Fact]
         public void Selector_OK_commits_the_chosen_application_measurement_and_view_and_closes()
         {
             var selector = ShowSelector();

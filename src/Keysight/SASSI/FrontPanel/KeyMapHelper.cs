@@ -220,11 +220,11 @@ namespace Keysight.SASSI.FrontPanel
 			bool rv = false;
 			modifiers = (byte)ModifierKey.NONE;
 			key = 0;
-			// Entries are trimmed and upper-cased, so "c | s , f" parses the same as "C|S,F".
-			string[] keyAndModifiersArray = keyValue.Split(',').Select(p => p.Trim().ToUpper()).ToArray();
+			// Entries are trimmed and upper-cased, so "c | s , f" parses the same as "C|S,F". A lone
+			// "," is the comma key's own name.
+			string[] keyAndModifiersArray = (keyValue.Trim() == "," ? new[] { keyValue } : keyValue.Split(',')).Select(p => p.Trim().ToUpper()).ToArray();
 
-			// A key name not found in this branch still sets rv to true and leaves key as
-			// INVALIDKEY; only the single-name branch rejects unknown names.
+			// A key name not found in either branch gives false.
 			if (keyAndModifiersArray.Length == 2) {
 				string[] modifierArray = keyAndModifiersArray[0].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).ToArray();
 				foreach (string modifier in modifierArray) {
@@ -250,7 +250,7 @@ namespace Keysight.SASSI.FrontPanel
 					}
 				}
 				key = TranslateKey(keyAndModifiersArray[1]);
-				rv = true;
+				rv = key != INVALIDKEY;
 			}
 			else {
 				modifiers = (byte)ModifierKey.NONE;
