@@ -72,7 +72,7 @@ namespace Xsa.Presentation.Host
                 Action = OnAlignNowExtMixer,
                 // The mixer ready parameter determines the enabled state of the action.
                 Modifier = new ValueModifier<ActionValue>(
-                    (pv) => ((ValueMetadataBase)pv).IsReadOnly = !_extMixerReady.Value, _extMixerReady),
+                    (pv) => pv.IsReadOnly = !_extMixerReady.Value, _extMixerReady),
                 DisabledMessageFunc = () =>  ApplicationResourceHelper.GetMessage(Agilent.SA.Application.ResourceCatalog.files.Common.CommonResources.MsgMixerMarkedUnsafe),
                 // Hide action when the app is not licensed
                 IsVisible = IoUtils.ExtMixerIsLicensed,

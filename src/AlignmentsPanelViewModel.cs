@@ -163,7 +163,7 @@ namespace Xsa.Presentation.Host
             // If Start throws, the action is left as it was.
             if (backupRestoreWizardProcess.Start())
             {
-                _backupAction.Action = new Action(ShowWaitingOrClosingMessage);
+                _backupAction.Action = ShowWaitingOrClosingMessage;
             }
         }
 
@@ -181,7 +181,7 @@ namespace Xsa.Presentation.Host
             // closing message instead.
             if (lifecycle != null && !lifecycle.IsExiting)
             {
-                _backupAction.Action = new Action(OnBackupRestoreAlignData);
+                _backupAction.Action = OnBackupRestoreAlignData;
             }
         }
 

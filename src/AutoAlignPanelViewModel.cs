@@ -58,7 +58,7 @@ namespace Xsa.Presentation.Host
             });
             // Auto Align Mode
             var autoAlignModePV = new EnumParamValue(Data, "Auto Align Mode",
-                (IEnumerable<object>)new List<object> { AutoAlignMode.AllButRF, AutoAlignMode.All });
+                new List<object> { AutoAlignMode.AllButRF, AutoAlignMode.All });
             autoAlignModePV.LabelFunc = Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.AllButRF;
             AddValue(autoAlignModePV);
 
