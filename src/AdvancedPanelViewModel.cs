@@ -120,8 +120,7 @@ namespace Xsa.Presentation.Host
             // nothing.
             messageBox.CloseAction = () =>
             {
-                DialogButtons result = messageBox.Result;
-                if (result == DialogButtons.Ok)
+                if (messageBox.Result == DialogButtons.Ok)
                 {
                     ShowProgressBar = true;
                     NotifyOfPropertyChange("ShowProgressBar");

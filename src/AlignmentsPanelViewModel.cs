@@ -138,8 +138,7 @@ namespace Xsa.Presentation.Host
                                   + Environment.NewLine + MessageResource.MsgAreYouSure;
                     // The defaults are restored only after the user confirms the warning dialog;
                     // cancelling leaves the alignment data as it was.
-                    Action actionFunc = RestoreAlignmentDefaults;
-                    WarnBeforeActionPopup.WarnDlgThenAction(DialogService, msg, actionFunc);
+                    WarnBeforeActionPopup.WarnDlgThenAction(DialogService, msg, RestoreAlignmentDefaults);
                 }
             });
         }

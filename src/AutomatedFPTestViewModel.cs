@@ -65,8 +65,7 @@ namespace Xsa.Presentation.Host
             // null as no.
             if (true == saveFileDialog.ShowDialog())
             {
-                string fileName = saveFileDialog.FileName;
-                WpfUITester.StopRecording(fileName);
+                WpfUITester.StopRecording(saveFileDialog.FileName);
             }
         }
         #endregion

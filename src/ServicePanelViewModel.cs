@@ -345,8 +345,7 @@ namespace Xsa.Presentation.Host
 				msg.TakeFocus = false;
 				msg.CloseAction = () =>
 				{
-					DialogButtons result = msg.Result;
-					if (result == DialogButtons.No)
+					if (msg.Result == DialogButtons.No)
 					{
 						if (_calDacValue != null)
 						{
