@@ -30,32 +30,22 @@ namespace Xsa.Presentation.Host
 
 		protected override void AddColumns(LocalDataTable table)
 		{
-			// ReSharper disable UnusedVariable
 
-			var param = new TableResultColumn("AssemblyName") { GetFunction = GetAssemblyName, LabelFunction = SoftpanelResources.Methods.AssemblyName };
-			table.AddColumn(param);
+			table.AddColumn(new TableResultColumn("AssemblyName") { GetFunction = GetAssemblyName, LabelFunction = SoftpanelResources.Methods.AssemblyName });
 
-			var column = new TableResultColumn("PartNumber") { GetFunction = GetPartNum, LabelFunction = SoftpanelResources.Methods.PartNumber };
-			table.AddColumn(column);
+			table.AddColumn(new TableResultColumn("PartNumber") { GetFunction = GetPartNum, LabelFunction = SoftpanelResources.Methods.PartNumber });
 
-			var column2 = new TableResultColumn("SerialNumber") { GetFunction = GetSerialNum, LabelFunction = SoftpanelResources.Methods.SerialNumber };
-			table.AddColumn(column2);
+			table.AddColumn(new TableResultColumn("SerialNumber") { GetFunction = GetSerialNum, LabelFunction = SoftpanelResources.Methods.SerialNumber });
 
-			var column3 = new TableResultColumn("MaterialRevision") { GetFunction = GetMatRev, LabelFunction = SoftpanelResources.Methods.MaterialRevsion };
-			table.AddColumn(column3);
+			table.AddColumn(new TableResultColumn("MaterialRevision") { GetFunction = GetMatRev, LabelFunction = SoftpanelResources.Methods.MaterialRevsion });
 
-			var column4 = new TableResultColumn("Revision") { GetFunction = GetRevision, LabelFunction = SoftpanelResources.Methods.Revision };
-			table.AddColumn(column4);
+			table.AddColumn(new TableResultColumn("Revision") { GetFunction = GetRevision, LabelFunction = SoftpanelResources.Methods.Revision });
 
-			var column5 = new TableResultColumn("OFRevision") { GetFunction = GetOFRevision, LabelFunction = SoftpanelResources.Methods.OFRevision };
-			table.AddColumn(column5);
+			table.AddColumn(new TableResultColumn("OFRevision") { GetFunction = GetOFRevision, LabelFunction = SoftpanelResources.Methods.OFRevision });
 
-			var column6 = new TableResultColumn("HwID") { GetFunction = GetHardwareId, LabelFunction = SoftpanelResources.Methods.HardwareId };
-			table.AddColumn(column6);
+			table.AddColumn(new TableResultColumn("HwID") { GetFunction = GetHardwareId, LabelFunction = SoftpanelResources.Methods.HardwareId });
 
-			var column7 = new TableResultColumn("Misc") { GetFunction = GetMisc, LabelFunction = SoftpanelResources.Methods.Misc };
-			table.AddColumn(column7);
-			// ReSharper restore UnusedVariable
+			table.AddColumn(new TableResultColumn("Misc") { GetFunction = GetMisc, LabelFunction = SoftpanelResources.Methods.Misc });
 		}
 
 		/// <summary>

@@ -22,30 +22,22 @@ namespace Xsa.Presentation.Host
 
 		protected override void AddColumns(LocalDataTable table)
 		{
-			// ReSharper disable UnusedVariable
 
-			var param1 = new TableResultColumn("SwLicense") { GetFunction = GetFeature, LabelFunction = SoftpanelResources.Methods.SoftwareLicense, CanUserSort = true };
-			table.AddColumn(param1);
+			table.AddColumn(new TableResultColumn("SwLicense") { GetFunction = GetFeature, LabelFunction = SoftpanelResources.Methods.SoftwareLicense, CanUserSort = true });
 
-			var param2 = new TableResultColumn("LicenseDescription") { GetFunction = GetDescription, LabelFunction = SoftpanelResources.Methods.DescriptionColumnHeader, CanUserSort = false };
-			table.AddColumn(param2);
+			table.AddColumn(new TableResultColumn("LicenseDescription") { GetFunction = GetDescription, LabelFunction = SoftpanelResources.Methods.DescriptionColumnHeader, CanUserSort = false });
 
 			// This cell returns the whole row item, not one field, so the cell template can read
 			// every field and the sort uses the row's own comparison.
-			var param4 = new TableResultColumn("SwSupportInfo") { GetFunction = GetSwSupportInfo, LabelFunction = SoftpanelResources.Methods.SwSupportExpDateColHeader, CanUserSort = true };
-			table.AddColumn(param4);
+			table.AddColumn(new TableResultColumn("SwSupportInfo") { GetFunction = GetSwSupportInfo, LabelFunction = SoftpanelResources.Methods.SwSupportExpDateColHeader, CanUserSort = true });
 
 			// The remaining columns have blank headers because they sit under the support-info
 			// header.
-			var param5 = new TableResultColumn("SwSupportExpDate") { GetFunction = GetSwSupportExpDate, LabelFunction = ()=> "", CanUserSort = true };
-			table.AddColumn(param5);
+			table.AddColumn(new TableResultColumn("SwSupportExpDate") { GetFunction = GetSwSupportExpDate, LabelFunction = ()=> "", CanUserSort = true });
 
-			var param6 = new TableResultColumn("SwSupportStatus") { GetFunction = GetSwSupportStatus, LabelFunction = () => "", CanUserSort = false };
-			table.AddColumn(param6);
+			table.AddColumn(new TableResultColumn("SwSupportStatus") { GetFunction = GetSwSupportStatus, LabelFunction = () => "", CanUserSort = false });
 
-			var param7 = new TableResultColumn("ExpirationText") { GetFunction = GetExpirationText, LabelFunction = () => "", CanUserSort = true};
-			table.AddColumn(param7);
-			// ReSharper restore UnusedVariable
+			table.AddColumn(new TableResultColumn("ExpirationText") { GetFunction = GetExpirationText, LabelFunction = () => "", CanUserSort = true});
 		}
 
 		public void BuildSwSupportTable()
