@@ -188,7 +188,7 @@ namespace Xsa.Presentation.Host
                     {
                         // Each array element gets its own row keyed by index, for example
                         // "Key[0]", "Key[1]".
-                        var entry = new DataDictionaryEntry((iter.Key as string) + "[" + i + "]", ((IParameter)numericArrayItem[i]).FormattedValue);
+                        var entry = new DataDictionaryEntry((iter.Key as string) + "[" + i + "]", numericArrayItem[i].FormattedValue);
                         list.Add(entry);
                     }
                     continue;
@@ -220,7 +220,7 @@ namespace Xsa.Presentation.Host
                 {
                     for (int i = 0; i < paramArray.Size; ++i)
                     {
-                        var entry = new DataDictionaryEntry((iter.Key as string) + "[" + i + "]", (paramArray[i]).ToString());
+                        var entry = new DataDictionaryEntry((iter.Key as string) + "[" + i + "]", paramArray[i].ToString());
                         list.Add(entry);
                     }
                     continue;
