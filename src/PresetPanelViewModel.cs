@@ -119,7 +119,7 @@ namespace Xsa.Presentation.Host
                 IUndoRedoManager undoRedoManager = InstrumentServiceProvider.GetService<IUndoRedoManager>();
                 System.Action action = () => _stateManager.Preset(Agilent.SA.InstInterfaces.PresetType.ModePreset);
                 IApplication app = _appContainer.CurrentApplication as IApplication;
-                IMeasurement meas = app.CurrentMeasurement as IMeasurement;
+                IMeasurement meas = app.CurrentMeasurement;
                 // The action is passed twice: TransactChange runs it now, and the item keeps it so
                 // Redo can run it again. The item saves the state in its constructor, before the
                 // preset changes it.

@@ -20,7 +20,7 @@ namespace Xsa.Presentation.Host
 		{
 			// Initialize runs only for this exact type, so a derived class can finish its own
 			// setup before calling it.
-			if (base.GetType() == typeof(SecurityPanelViewModel))
+			if (GetType() == typeof(SecurityPanelViewModel))
 			{
 				Initialize();
 			}
@@ -71,7 +71,7 @@ namespace Xsa.Presentation.Host
 			AddValue(action);
 
 
-			LocalStringValue label = new LocalStringValue("SecurityMessage"); ;
+			LocalStringValue label = new LocalStringValue("SecurityMessage");
 			label.Value = SoftpanelResources.Methods.SecurityMessage();
 			AddValue(label);
 
@@ -123,7 +123,7 @@ namespace Xsa.Presentation.Host
 				var bp = dataService["USB Write Protect"] as IBooleanParameter;
 				if (bp != null)
 				{
-					((IDataObject)bp).AfterValueChanged += UpdateProxyValue;
+					bp.AfterValueChanged += UpdateProxyValue;
 					_subscribed = true;
 				}
 			}
@@ -137,7 +137,7 @@ namespace Xsa.Presentation.Host
 				var bp = dataService["USB Write Protect"] as IBooleanParameter;
 				if (bp != null)
 				{
-					((IDataObject)bp).AfterValueChanged -= UpdateProxyValue;
+					bp.AfterValueChanged -= UpdateProxyValue;
 					_subscribed = false;
 				}
 			}
