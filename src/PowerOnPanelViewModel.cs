@@ -404,9 +404,9 @@ namespace Xsa.Presentation.Host
     public class ApplicationInfoConverter : ValueConverter
     {
         private Dictionary<string, IApplicationInfo> _licenseNameToAppInfo;
-        public ApplicationInfoConverter(Dictionary<string, IApplicationInfo> licenseNameToAppName)
+        public ApplicationInfoConverter(Dictionary<string, IApplicationInfo> licenseNameToAppInfo)
         {
-            _licenseNameToAppInfo = licenseNameToAppName;
+            _licenseNameToAppInfo = licenseNameToAppInfo;
         }
 
         public object ConvertFromString(string value, Type type, ValueConverterCulture culture = ValueConverterCulture.Local, object parameter = null)
@@ -424,7 +424,6 @@ namespace Xsa.Presentation.Host
             string convertedValue = string.Empty;
             if (value is IApplicationInfo)
             {
-                var appInfo = value as IApplicationInfo;
                 // The lookup uses reference equality on the info. An unmatched or non-application
                 // value converts to an empty string.
                 var match = _licenseNameToAppInfo.FirstOrDefault(item => item.Value == value);
