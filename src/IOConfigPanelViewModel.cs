@@ -53,36 +53,36 @@ namespace Xsa.Presentation.Host
             }
             AddValue(HideInModularInstrument);
             
-            ActionValue avGpibConfig = new ActionValue("GPIB", null);
-            avGpibConfig.LabelFunc = () => { return SoftpanelResources.Methods.GPIB(); };
-            avGpibConfig.Action = () =>
+            ActionValue avPage = new ActionValue("GPIB", null);
+            avPage.LabelFunc = () => { return SoftpanelResources.Methods.GPIB(); };
+            avPage.Action = () =>
             {
                 SwitchPage(_gpibConfigPanel);
             };
-            AddValue(avGpibConfig);
+            AddValue(avPage);
             // Each action's lambda reads its panel field when invoked, so assigning the panel
             // after the action is added is harmless.
             _gpibConfigPanel = new IOGpibConfigPanelViewModel(ViewData, this, ViewLocator.CreateChild("GPIBConfig",0), ServiceContext);
             AddChild(_gpibConfigPanel,true,false);
             AddValue(ViewData["GpibCombined"]);
 
-            avGpibConfig = new ActionValue("Scpi", null);
-            avGpibConfig.LabelFunc = () => { return SoftpanelResources.Methods.SCPI(); };
-            avGpibConfig.Action = () =>
+            avPage = new ActionValue("Scpi", null);
+            avPage.LabelFunc = () => { return SoftpanelResources.Methods.SCPI(); };
+            avPage.Action = () =>
             {
                 SwitchPage(_scpiLanPanel);
             };
-            AddValue(avGpibConfig);
+            AddValue(avPage);
             _scpiLanPanel = new ScpiLanPanelViewModel(ViewData, this, ViewLocator.CreateChild("ScpiLan",0), ServiceContext);
             AddChild(_scpiLanPanel,true,false);
 
-            avGpibConfig = new ActionValue("WebReset", null);
-            avGpibConfig.LabelFunc = () => { return SoftpanelResources.Methods.WebPasswordReset(); };
-            avGpibConfig.Action = () =>
+            avPage = new ActionValue("WebReset", null);
+            avPage.LabelFunc = () => { return SoftpanelResources.Methods.WebPasswordReset(); };
+            avPage.Action = () =>
             {
                 SwitchPage(_webPasswordPanel);
             };
-            AddValue(avGpibConfig);
+            AddValue(avPage);
             _webPasswordPanel = new WebPasswordResetViewModel(ViewData, this, ViewLocator.CreateChild("WebPassword", 0), ServiceContext);
             AddChild(_webPasswordPanel,true,false);
 
@@ -91,33 +91,33 @@ namespace Xsa.Presentation.Host
             idntype.LabelFunc = null;
             AddValue(idntype);
 
-            avGpibConfig = new ActionValue("SystemIdn", null);
-            avGpibConfig.LabelFunc = () => { return SoftpanelResources.Methods.SystemIdnResponseSingle(); };
-            avGpibConfig.Action = () =>
+            avPage = new ActionValue("SystemIdn", null);
+            avPage.LabelFunc = () => { return SoftpanelResources.Methods.SystemIdnResponseSingle(); };
+            avPage.Action = () =>
             {
                 SwitchPage(_systemIdnPanel);
             };
-            AddValue(avGpibConfig);
+            AddValue(avPage);
             _systemIdnPanel = new SystemIdnPanelViewModel(ViewData, this, ViewLocator.CreateChild("SystemIdn",0), ServiceContext);
             AddChild(_systemIdnPanel,true,false);
 
-            avGpibConfig = new ActionValue("LxiConfig", null);
-            avGpibConfig.LabelFunc = () => { return SoftpanelResources.Methods.LXI(); };
-            avGpibConfig.Action = () =>
+            avPage = new ActionValue("LxiConfig", null);
+            avPage.LabelFunc = () => { return SoftpanelResources.Methods.LXI(); };
+            avPage.Action = () =>
             {
                 SwitchPage(_lxiConfigPanel);
             };
-            AddValue(avGpibConfig);
+            AddValue(avPage);
             _lxiConfigPanel = new LxiConfigPanelVM(ViewData, this, ViewLocator.CreateChild("LxiConfig", 0), ServiceContext);
             AddChild(_lxiConfigPanel, true, false);
 
-            avGpibConfig = new ActionValue("Usb", null);
-            avGpibConfig.LabelFunc = () => { return SoftpanelResources.USB; };
-            avGpibConfig.Action = () =>
+            avPage = new ActionValue("Usb", null);
+            avPage.LabelFunc = () => { return SoftpanelResources.USB; };
+            avPage.Action = () =>
             {
                 SwitchPage(_usbPanel);
             };
-            AddValue(avGpibConfig);
+            AddValue(avPage);
             _usbPanel = new UsbPanelViewModel(ViewData, this, ViewLocator.CreateChild("Usb", 0), ServiceContext);
             AddChild(_usbPanel, true, false);
             

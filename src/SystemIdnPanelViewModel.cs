@@ -71,10 +71,10 @@ namespace Xsa.Presentation.Host
 			AddValue(ViewData["SystemIdnType"]);
 			// Maps the local name CustomIDN to the key of the stored custom IDN setting.
 			var nameToIdDic = new Dictionary<string, string> { { CustomIdnName, SystemDataKeys.CustomIdn} };
-			StringParamValue value1 = new StringParamValue(Data, CustomIdnName, nameToIdDic);
-			value1.LabelFunc = SoftpanelResources.Methods.UserIdn;
+			StringParamValue customIdnValue = new StringParamValue(Data, CustomIdnName, nameToIdDic);
+			customIdnValue.LabelFunc = SoftpanelResources.Methods.UserIdn;
 
-			AddValue(value1);
+			AddValue(customIdnValue);
 
 			// Depends on the type and custom string, so the current IDN is recomputed when either
 			// one changes.

@@ -69,9 +69,9 @@ namespace Xsa.Presentation.Host
             avSetPassword.Action = OnSetPassword;
             AddValue(avSetPassword);
 
-            LocalStringValue SetPassword = new LocalStringValue("WebPasswordMessage");
-            SetPassword.Value = SoftpanelResources.WebPasswordMessage;
-            AddValue(SetPassword);
+            LocalStringValue webPasswordMessage = new LocalStringValue("WebPasswordMessage");
+            webPasswordMessage.Value = SoftpanelResources.WebPasswordMessage;
+            AddValue(webPasswordMessage);
 
             StringParamValue stmOldPassword = new StringParamValue(_oldPassword, null);
             stmOldPassword.LabelFunc = () => { return SoftpanelResources.Methods.OldPassword(); };

@@ -9,7 +9,7 @@ namespace Xsa.Presentation.Host.Popup
         /// <summary>
         /// Shows a modal Yes/No warning and runs the action only on Yes.
         /// </summary>
-        public static void WarnDlgThenAction(IDialogService idialog, string msg, Action act)
+        public static void WarnDlgThenAction(IDialogService dialogService, string msg, Action act)
         {
             // setup the message popup
             var msgBox = new XMessageBox()
@@ -31,7 +31,7 @@ namespace Xsa.Presentation.Host.Popup
             };
 
             // show the dialog, then proceed
-            idialog.Show(msgBox);
+            dialogService.Show(msgBox);
         }
     }
 }
