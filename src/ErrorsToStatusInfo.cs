@@ -299,18 +299,18 @@ namespace Xsa.Presentation.Host
             }
         public static string RemoveDescription(string msg)
             {
-            string atMsg;
+            string retMsg;
             if (msg.IndexOf(";") != -1)
                 {
                 // Cuts at the last semicolon: "a;b;c" gives "a;b".
-                atMsg = msg.Substring(0, msg.LastIndexOf(";")).Trim();
+                retMsg = msg.Substring(0, msg.LastIndexOf(";")).Trim();
                 }
             else
                 {
-                atMsg = msg;
+                retMsg = msg;
                 }
 
-            return atMsg;
+            return retMsg;
             }
         }
     }

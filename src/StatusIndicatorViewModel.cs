@@ -64,7 +64,7 @@ namespace Xsa.Presentation.Host
         /// <summary>
         /// Largest status item count seen so far; it only grows.
         /// </summary>
-        private int histItems;
+        private int _maxStatusItemCount;
         private readonly object _syncItems = new object();
         private List<StatusInfo> _statusItems;
         private List<RangeObservableCollection<StatusInfo>> StatusList;
@@ -485,9 +485,9 @@ namespace Xsa.Presentation.Host
             }
             if (statusItems != null)
             {
-                if (statusItems.Count > histItems)
+                if (statusItems.Count > _maxStatusItemCount)
                 {
-                    histItems = statusItems.Count;
+                    _maxStatusItemCount = statusItems.Count;
                     MessageStatus.Value = StatusControl.MessagePresentStatus.MessagePresent;
                 }
                 newStatusCollection.AddRange(statusItems);
@@ -719,9 +719,9 @@ namespace Xsa.Presentation.Host
 
         }
 
-        internal static void ReportValues(string val1Name, string va1, string val2Name, string val2, string val3Name, string val3, string fromMethod = null, string fromClass = null)
+        internal static void ReportValues(string val1Name, string val1, string val2Name, string val2, string val3Name, string val3, string fromMethod = null, string fromClass = null)
         {
-            ReportStatus(string.Format("{0}: {1}; {2}: {3}; {4}: {5}", val1Name, va1, val2Name, val2, val3Name, val3), fromMethod, fromClass);
+            ReportStatus(string.Format("{0}: {1}; {2}: {3}; {4}: {5}", val1Name, val1, val2Name, val2, val3Name, val3), fromMethod, fromClass);
         }
 
         /// <summary>

@@ -114,13 +114,13 @@ namespace Xsa.Presentation.Host
         /// <summary>
         /// Any string other than "Conditions" or "History" leaves the current page unchanged.
         /// </summary>
-        internal void ShowPage(string p)
+        internal void ShowPage(string pageName)
         {
-            if (p == "Conditions")
+            if (pageName == "Conditions")
             {
                 SwitchPage(ConditionPage);
             }
-            if (p == "History")
+            if (pageName == "History")
             {
                 SwitchPage(HistoryPage);
             }
