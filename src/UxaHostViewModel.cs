@@ -574,7 +574,7 @@ namespace Xsa.Presentation.Host
                 // check if the measurement associated with the new vm is currently active,remove it from the cache
                 vm = _modeViewModelCache.GetAndDecache(vm1 => vm1.GetType() == rootViewModelInfoType && vm1.Application == _activeApplication &&
                                                                 // the MeasurementVM should be the active one
-                               ((MeasurementViewModelBaseEx)((ModeViewModelBaseEx)vm1).ActiveMeasurement).Measurement == vm1.Application.CurrentMeasurement);
+                               ((MeasurementViewModelBaseEx)vm1.ActiveMeasurement).Measurement == vm1.Application.CurrentMeasurement);
                 if (vm == null)
                 {
                     Locator locator = null;
