@@ -444,8 +444,7 @@ namespace Xsa.Presentation.Host
         {
             get
             {
-                List<IViewInfo> viewInfos = GetViews(_selectedMeasurement);
-                return viewInfos;
+                return GetViews(_selectedMeasurement);
             }
         }
 
@@ -698,7 +697,7 @@ namespace Xsa.Presentation.Host
             _virtualView = activeView;
             // The application is set before the measurement, because the SelectedMeasurement
             // setter casts and writes into _selectedApplication.
-            SelectedApplication = (IApplicationInfo)activeView.ApplicationInfo;
+            SelectedApplication = activeView.ApplicationInfo;
             SelectedMeasurement = activeView.MeasurementInfo;
             // Set selected view as active if active view is selectable
             IViewInfo activeViewInfo = SelectedMeasurement.ActiveViewInfo.IsSelectable ? SelectedMeasurement.ActiveViewInfo : null;

@@ -39,8 +39,7 @@ namespace Xsa.Presentation.Host
 			if (arguments.Length == 0) {
 				message = message.Replace("{", "{{").Replace("}", "}}");
 			}
-			string formatted = string.Format(message, arguments);
-			return formatted;
+			return string.Format(message, arguments);
 		}
 
 

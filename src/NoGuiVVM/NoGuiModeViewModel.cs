@@ -24,8 +24,7 @@ namespace Xsa.Presentation.Host.NoGuiVVM
                     // resolve here.
                     if (string.IsNullOrEmpty(application.ApplicationInfo.ViewAssemblyNameWpf))
                     {
-                        var src = GetType().Assembly.Location;
-                        application.ApplicationInfo.ViewAssemblyNameWpf = System.IO.Path.GetFileName(src);
+                        application.ApplicationInfo.ViewAssemblyNameWpf = System.IO.Path.GetFileName(GetType().Assembly.Location);
                     }               
 
                     // Needs Initialize and the assembly name set first.

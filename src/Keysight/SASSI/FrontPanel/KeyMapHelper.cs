@@ -179,8 +179,8 @@ namespace Keysight.SASSI.FrontPanel
 
 			this.KeyMap[index].Row = row;
 			this.KeyMap[index].Col = col;
-			this.KeyMap[index].modifiers = (byte)modifiers;
-			this.KeyMap[index].key = (byte)key;
+			this.KeyMap[index].modifiers = modifiers;
+			this.KeyMap[index].key = key;
 		}
 
 		/// <summary>
