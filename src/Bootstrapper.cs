@@ -39,21 +39,19 @@ namespace Xsa.Presentation.Host
 		private static PresentationHostBase LoadHostInternal(string aqn)
 		{
 			try {
-				string[] aqtor = aqn.Split(new char[] { ',' }, 2);
+				string[] parts = aqn.Split(new char[] { ',' }, 2);
 
-				if (aqtor.Length != 2) {
+				if (parts.Length != 2) {
 					throw new ArgumentException("Host assembly qualified name must be of the form 'type,assembly'");
 				}
 
-				string typeName = aqtor[0];
-				string assemblyName = aqtor[1];
+				string typeName = parts[0];
+				string assemblyName = parts[1];
 
-				Assembly ass = Assembly.Load(assemblyName);
-				Type type = ass.GetType(typeName);
+				Assembly assembly = Assembly.Load(assemblyName);
+				Type type = assembly.GetType(typeName);
 
-				PresentationHostBase hostInfo = Reflect.CreateInstance<PresentationHostBase>(type);
-
-				return hostInfo;
+				return Reflect.CreateInstance<PresentationHostBase>(type);
 			}
 			catch (Exception e) {
 				// Any failure, including a bad format, is wrapped so the caller sees which host

@@ -29,22 +29,22 @@ namespace Xsa.Presentation.Host
             string appName = (mode as ModeViewModelBaseEx).ApplicationInfo.Name;
             string measName = (mode.ActiveMeasurement as MeasurementViewModelBaseEx).Measurement.MeasurementInfo.Name;
             string fullName = appName + ":" + measName;
-            XElement r;
+            XElement measData;
             // A key that was seen before reuses its element and drops its old content, so each key
             // holds at most one stored menu.
-            if (!_dataDictionary.TryGetValue(fullName, out r))
+            if (!_dataDictionary.TryGetValue(fullName, out measData))
             {
-                r = new XElement("MeasurementData", new XAttribute("measurement", fullName));
-                _data.Add(r);
-                _dataDictionary.Add(fullName, r);
+                measData = new XElement("MeasurementData", new XAttribute("measurement", fullName));
+                _data.Add(measData);
+                _dataDictionary.Add(fullName, measData);
             }
             else
             {
-                r.RemoveNodes();
+                measData.RemoveNodes();
             }
 
             UserMenuManager manager = mode.ActiveMeasurement.ServiceContext.Get<UserMenuManager>();
-            r.Add(manager.Serialize(mode.ActiveMeasurement.ViewLocator));
+            measData.Add(manager.Serialize(mode.ActiveMeasurement.ViewLocator));
         }
 
         public void RestoreUserMenu(ModeViewModel mode)
@@ -55,8 +55,8 @@ namespace Xsa.Presentation.Host
             string fullName = appName + ":" + measName;
             try
             {
-                XElement r;
-                if (!_dataDictionary.TryGetValue(fullName, out r))
+                XElement measData;
+                if (!_dataDictionary.TryGetValue(fullName, out measData))
                 {
                     return;
                 }
@@ -65,7 +65,7 @@ namespace Xsa.Presentation.Host
                 UserMenuManager manager = mode.ActiveMeasurement.ServiceContext.Get<UserMenuManager>();
                 // Only the first child element is read, which matches StoreUserMenu adding exactly
                 // one serialized menu for each key.
-                manager.Deserialize(r.Elements().First(), true, mode.ActiveMeasurement.ViewLocator);
+                manager.Deserialize(measData.Elements().First(), true, mode.ActiveMeasurement.ViewLocator);
             }
             catch { }
         }

@@ -30,15 +30,15 @@ namespace Xsa.Presentation.Host.NoGuiVVM
 
         private void AddViews()
         {
-            var measVm = ((ViewData)ViewData).Measurement as Agilent.SA.Application.IMeasurement;
+            var measurement = ((ViewData)ViewData).Measurement as Agilent.SA.Application.IMeasurement;
            
             // With no measurement, no info or no views, one "Normal" view is added so the
             // measurement always has a result view.
-            if(measVm == null || measVm.MeasurementInfo == null || measVm.MeasurementInfo.ViewInfos.Count == 0)
+            if(measurement == null || measurement.MeasurementInfo == null || measurement.MeasurementInfo.ViewInfos.Count == 0)
             {
                 // A default view is also added to the measurement info when that info is present.
-                if(measVm != null && measVm.MeasurementInfo != null)
-                    (measVm.MeasurementInfo as MeasurementInfo)?.AddDefaultView();
+                if(measurement != null && measurement.MeasurementInfo != null)
+                    (measurement.MeasurementInfo as MeasurementInfo)?.AddDefaultView();
 
                 var nameString = "Normal";
                 var name = "DefaultNormal";
@@ -46,7 +46,7 @@ namespace Xsa.Presentation.Host.NoGuiVVM
             }
             else
             {
-                foreach (var viewinfo in measVm.MeasurementInfo.ViewInfos)
+                foreach (var viewinfo in measurement.MeasurementInfo.ViewInfos)
                 {
                     var name = viewinfo.Name;
                     AddResultView(new NoGuiResultsViewModel(name, ViewData, this, ViewLocator.CreateChild(viewinfo.Label), ServiceContext));  
